@@ -1,0 +1,8 @@
+using HutongGames.PlayMaker;
+using UnityEngine;
+
+/// <summary>
+/// Adds no members and behaves exactly as MainCreateScreen.
+/// </summary>
+public class InGameCreateScreen: MainCreateScreen {
+}

@@ -1,0 +1,106 @@
+using UnityEngine;
+using System.IO;
+using HutongGames.PlayMaker;
+
+/// <summary>
+/// Reads the comma-separated config, stores the device identifiers and creates the startup screens.
+/// </summary>
+public class MainInit : ActionBase
+{
+	[RequiredField]
+	public FsmString[] screenNames;
+
+	public override void OnEnter()
+	{
+		base.OnEnter();
+
+		// Treat returned config
+		string str;
+		string filePath = Path.Combine(Application.streamingAssetsPath, "config");
+		// Streaming assets sit behind a URL on some platforms, such as inside an Android package,
+		// so they must go through WWW instead of File.
+		if (filePath.Contains("://"))
+		{
+			WWW www = new WWW(filePath);
+			// Blocks the main thread until the download completes.
+			while (!www.isDone) { }
+			str = www.text;
+		}
+		else
+		{
+			str = File.ReadAllText(filePath);
+		}
+
+		// The config needs at least four comma-separated fields or the indexing below throws.
+		string[] content = str.Split(new char[] {','});
+		gameState.serviceId = content[0];
+		gameState.serviceKey = content[1];
+		gameState.cpId = content[2];
+		gameState.facebookId = content[3];
+
+		gameState.deviceUid = GetDeviceId();
+		gameState.imei = GetIMEI();
+
+		// create screen
+		Transform screenRoot = Owner.transform;
+		// With roomId -1 every screen except the last is created; otherwise every screen except
+		// the second-to-last. For 5 names that skips index 4 or index 3.
+		if (gameState.roomId == -1)	// --> ALL
+		{
+			for (int i = 0; i < screenNames.Length - 1; ++i)
+			{
+				var screenName = screenNames[i].Value;
+
+				var go = Object.Instantiate(Resources.Load(screenName)) as GameObject;
+				var obj = go.transform;
+				obj.parent = screenRoot;
+				obj.localPosition = Vector3.zero;
+				obj.localScale = new Vector3(1, 1, 1);
+			}
+		}
+		else
+		{
+			for (int i = 0; i < screenNames.Length; ++i)
+			{
+				if (i == screenNames.Length - 2)
+					continue;
+
+				var screenName = screenNames[i].Value;
+
+				var go = Object.Instantiate(Resources.Load(screenName)) as GameObject;
+				var obj = go.transform;
+				obj.parent = screenRoot;
+				obj.localPosition = Vector3.zero;
+				obj.localScale = new Vector3(1, 1, 1);
+			}
+		}
+
+		Finish();
+	}
+
+	/// <summary>
+	/// Uses the Android JNI bridge, so it only works on an Android device.
+	/// </summary>
+	protected string GetDeviceId()
+	{
+		// Setup
+		AndroidJavaClass jc = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
+		AndroidJavaObject currActivity = jc.GetStatic<AndroidJavaObject>("currentActivity");
+		AndroidJavaObject cr = currActivity.Call<AndroidJavaObject>("getContentResolver"); 
+		
+		// call function
+		AndroidJavaClass secure = new AndroidJavaClass ("android.provider.Settings$Secure"); 
+		return secure.CallStatic<string>("getString", cr, "android_id");
+	}
+
+	protected string GetIMEI()
+	{
+		// Setup
+		AndroidJavaClass jc = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
+		AndroidJavaObject currActivity = jc.GetStatic<AndroidJavaObject>("currentActivity");
+		AndroidJavaObject tm = currActivity.Call<AndroidJavaObject> ("getSystemService", "phone");
+		
+		// call function
+		return tm.Call<string> ("getDeviceId");
+	}
+}

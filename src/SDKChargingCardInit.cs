@@ -1,0 +1,39 @@
+using UnityEngine;
+using HutongGames.PlayMaker;
+
+public class SDKChargingCardInit : FsmStateAction
+{
+    [RequiredField]
+    public FsmGameObject chargingScreen;
+
+    [RequiredField]
+    public FsmGameObject rateScreen;
+    public FsmGameObject[] rateLabels;
+
+    #region ACTION LOGIC
+    public override void OnEnter()
+    {
+        base.OnEnter();
+        chargingScreen.Value.SetActive(false);
+        rateScreen.Value.SetActive(false);
+
+        string[] desn = PlayerPrefs.GetString("cardCRates").Split(',');
+        for (int i = 0; i < desn.Length; ++i)
+        {
+            if (desn[i].Equals(string.Empty))
+            {
+                if (rateLabels[i].Value != null)
+                    rateLabels[i].Value.SetActive(false);
+            }
+            else
+            {
+                if (rateLabels[i].Value != null)
+                {
+                    rateLabels[i].Value.SetActive(true);
+                    rateLabels[i].Value.GetComponent<UILabel>().text = desn[i];
+                }
+            }
+        }
+    }
+    #endregion
+}

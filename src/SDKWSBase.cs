@@ -1,0 +1,90 @@
+using System.Collections;
+using Procurios.Public;
+using UnityEngine;
+
+public class SDKWSBase : ActionBase
+{
+	public const string ws = "http://game.example:8998/GameService/GameService.svc/";
+
+	protected string service;
+
+	protected WWW web;
+
+	public static void Logout(string serviceId, string sessionId)
+	{
+		PlayerPrefs.SetString("password", string.Empty);
+		WWW wWW = new WWW("http://game.example:8998/GameService/GameService.svc/Logout/" + serviceId + "/" + sessionId);
+	}
+
+	public override void Awake()
+	{
+		base.Awake();
+		web = null;
+	}
+
+	public override void OnEnter()
+	{
+		base.OnEnter();
+		web = new WWW(ws + service + "?" + Random.value);
+	}
+
+	public override void OnUpdate()
+	{
+		base.OnUpdate();
+		if (web != null && web.isDone)
+		{
+			if (web.error != null)
+			{
+				ProcessIOError(web.error);
+			}
+			else if (web.text.Equals(string.Empty))
+			{
+				ProcessEmptyResult();
+			}
+			else
+			{
+				object obj = JSON.JsonDecode(web.text);
+				if (obj is IDictionary)
+				{
+					IDictionary dictionary = (IDictionary)(obj as IDictionary)["status"];
+					int num = int.Parse(dictionary["code"].ToString());
+					if (num < 0)
+					{
+						ProcessErrorResult(num, dictionary["message"].ToString());
+					}
+					else
+					{
+						ProcessSuccessResult(obj as IDictionary);
+					}
+				}
+				else
+				{
+					ProcessSuccessResult(obj);
+				}
+			}
+			Finish();
+		}
+	}
+
+	protected virtual void ProcessIOError(string error)
+	{
+		Debug.LogError(error);
+	}
+
+	protected virtual void ProcessErrorResult(int code, string message)
+	{
+		Debug.LogError(message);
+	}
+
+	protected virtual void ProcessEmptyResult()
+	{
+	}
+
+	protected virtual void ProcessSuccessResult(IDictionary result)
+	{
+	}
+
+	protected virtual void ProcessSuccessResult(object result)
+	{
+	}
+}

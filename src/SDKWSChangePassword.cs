@@ -1,0 +1,112 @@
+using System.Collections;
+using HutongGames.PlayMaker;
+using UnityEngine;
+
+public class SDKWSChangePassword : SDKWSBase
+{
+	[RequiredField]
+	[CheckForComponent(typeof(UIInput))]
+	public FsmGameObject oldPasswordInput;
+
+	[RequiredField]
+	[CheckForComponent(typeof(UIInput))]
+	public FsmGameObject newPasswordInput;
+
+	[CheckForComponent(typeof(UIInput))]
+	[RequiredField]
+	public FsmGameObject reNewPasswordInput;
+
+	[RequiredField]
+	[CheckForComponent(typeof(UILabel))]
+	public FsmGameObject errorLabel;
+
+	[RequiredField]
+	public FsmEvent successEvent;
+
+	public FsmEvent failEvent;
+
+	public override void OnEnter()
+	{
+		try
+		{
+			string text = CheckAndGetInput(oldPasswordInput, "Bạn chưa nhập mật khẩu cũ").Trim();
+			string text2 = CheckAndGetInput(newPasswordInput, "Bạn chưa nhập mật khẩu mới");
+			string text3 = CheckAndGetInput(reNewPasswordInput, "Bạn chưa xác nhận mật khẩu mới");
+			if (!text2.Equals(text3))
+			{
+				errorLabel.Value.GetComponent<UILabel>().text = "Mật khẩu xác nhận không đúng";
+				errorLabel.Value.SetActive(true);
+				if (failEvent != null)
+				{
+					base.Fsm.Event(failEvent);
+				}
+				Finish();
+				return;
+			}
+			errorLabel.Value.SetActive(false);
+			service = "ChangeLoginPassword";
+			WWWForm wWWForm = new WWWForm();
+			wWWForm.AddField("sessionId", gameState.userInfo.token);
+			wWWForm.AddField("serviceId", gameState.serviceId);
+			wWWForm.AddField("oldPassword", text);
+			wWWForm.AddField("newPassword", text2);
+			web = new WWW(ws + service, wWWForm);
+		}
+		catch
+		{
+		}
+	}
+
+	protected string CheckAndGetInput(FsmGameObject input, string message)
+	{
+		string value = input.Value.GetComponent<UIInput>().value;
+		if (value.Equals(string.Empty))
+		{
+			errorLabel.Value.GetComponent<UILabel>().text = message;
+			UnityEngine.Debug.Log("errorLabel :" + errorLabel.Value.activeSelf);
+			errorLabel.Value.SetActive(true);
+			UnityEngine.Debug.Log("errorLabel :" + errorLabel.Value.activeSelf);
+			if (failEvent != null)
+			{
+				base.Fsm.Event(failEvent);
+			}
+			Finish();
+			throw new UnityException();
+		}
+		return value;
+	}
+
+	protected override void ProcessIOError(string error)
+	{
+		errorLabel.Value.GetComponent<UILabel>().text = error;
+		errorLabel.Value.SetActive(true);
+		if (failEvent != null)
+		{
+			base.Fsm.Event(failEvent);
+		}
+	}
+
+	protected override void ProcessErrorResult(int code, string message)
+	{
+		errorLabel.Value.GetComponent<UILabel>().text = message;
+		errorLabel.Value.SetActive(true);
+		if (failEvent != null)
+		{
+			base.Fsm.Event(failEvent);
+		}
+	}
+
+	protected override void ProcessEmptyResult()
+	{
+		if (failEvent != null)
+		{
+			base.Fsm.Event(failEvent);
+		}
+	}
+
+	protected override void ProcessSuccessResult(IDictionary result)
+	{
+		SDKMessageBox.ShowNotification("Thay đổi mật khẩu thành công", base.Owner.GetComponent<PlayMakerFSM>().Fsm);
+		base.Fsm.Event(successEvent);
+	}
+}
