@@ -21,6 +21,7 @@ public class IngameCheckSpinResult : ActionBase
 	public override void OnEnter()
 	{
 		base.OnEnter();
+		gameState.isSpinning = false;
 
 		// Order matters: a bonus game wins over free spins, which win over the free spin result
 		// screen and then auto spin.

@@ -13,6 +13,7 @@ public class IngameCheckSpinResult12 : ActionBase {
 	public override void OnEnter ()
 	{
 		base.OnEnter ();
+		gameState.isSpinning = false;
 		// A bonus result takes priority over auto spin and leaves the action unfinished while the
 		// sub-screen runs.
 		if(gameState.spinResult.bonusGameInfo != null)

@@ -14,7 +14,7 @@ public class LobbyUpdateLevel : ActionBase
     public override void OnEnter()
     {
         base.OnEnter();
-        
+        DoUpdateScreen();
         Finish();
     }
 

@@ -29,6 +29,7 @@ public class WSSpin : WSBase
     public override void OnEnter()
   {
         timer = 0.0f;
+        gameState.isSpinning = true;
         // This replaces the timeout set on the action, so every spin waits 15 seconds before
         // OnUpdate gives up.
         timeOut = 15.0f;
@@ -122,6 +123,7 @@ public class WSSpin : WSBase
       if (gameState.userInfo.freeSpins > 0)
       {
         gameState.userInfo.freeSpins--;
+        ActionBase.freeSpinDone++;
       }
       else
       {
@@ -370,6 +372,7 @@ public class WSSpin : WSBase
         }
         gameState.spinResult.winChips = int.Parse(data["winChips"].ToString());
         gameState.lastWinChip = int.Parse(data["winChips"].ToString());
+        gameState.doubledownId = long.Parse(data["doubledownId"].ToString());
         gameState.spinResult.slots = (ArrayList)data["slots"];
         // A missing payLines field yields null, which the highlight and prize code read as no
         // winning lines.
@@ -442,6 +445,7 @@ public class WSSpin : WSBase
     if (gameState.userInfo.freeSpins > 0)
     {
       gameState.userInfo.freeSpins--;
+      ActionBase.freeSpinDone++;
     }
 
     // The server balance replaces the local one instead of being adjusted by the win.
