@@ -248,6 +248,10 @@ namespace UnityEngine
 
 		public Transform parent { get => p; set => SetParent(value); }
 
+		public int childCount => children.Count;
+
+		public Transform GetChild(int index) => children[index];
+
 		public Vector3 lossyScale => p is null ? localScale : Vector3.Scale(p.lossyScale, localScale);
 
 		public Vector3 position
