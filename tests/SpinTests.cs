@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Linq;
-using System.Threading;
 using HutongGames.PlayMaker;
 using Procurios.Public;
 using UnityEngine;
@@ -9,7 +8,7 @@ using Xunit;
 
 public class SpinTests
 {
-	// Also used by ReelTests. Frames pace real time a little (WSSpin gives up after 750 frames), so a slow first answer still arrives.
+	// Also used by ReelTests.
 	internal static string Spin(WSType type, int room, string lines, int[] reels = null)
 	{
 		GameState s = ActionBase.gameState;
@@ -18,11 +17,7 @@ public class SpinTests
 		s.betLines = (ArrayList)JSON.JsonDecode(lines);
 		GameServer.NextReels = reels;
 		Fsm fsm = Harness.Fsm(Harness.Obj("Machine"), new FsmStateAction[] { new WSSpin { wsType = type, errorFsm = Harness.With<PlayMakerFSM>("Error"), successEvent = new FsmEvent("OK") } }, "OK");
-		EngineLoop.RunUntil(() =>
-		{
-			Thread.Sleep(4);
-			return fsm.ActiveStateName is string n && n != "Run";
-		});
+		EngineLoop.RunUntil(() => fsm.ActiveStateName is string n && n != "Run");
 		return fsm.ActiveStateName;
 	}
 

@@ -62,7 +62,7 @@ namespace UnityEngine
 			for (int i = 0; i < maxFrames && !done(); i++)
 			{
 				Frame();
-				Thread.Sleep(1);
+				Thread.Sleep(4);
 			}
 			return done();
 		}
