@@ -39,11 +39,8 @@ namespace AssetBundles
 
 	public static class AssetBundleManager
 	{
-		public static string sourceURL;
-
 		public static void SetSourceAssetBundleURL(string url)
 		{
-			sourceURL = url;
 		}
 
 		public static AssetBundleLoadOperation Initialize()

@@ -51,21 +51,15 @@ public class UITexture : MonoBehaviour
 
 public class UIGrid : MonoBehaviour
 {
-	public int repositionCount;
-
 	public void Reposition()
 	{
-		repositionCount++;
 	}
 }
 
 public class UITable : MonoBehaviour
 {
-	public int repositionCount;
-
 	public void Reposition()
 	{
-		repositionCount++;
 	}
 }
 
@@ -75,22 +69,16 @@ public class UIPanel : MonoBehaviour
 
 public class UISpriteAnimation : MonoBehaviour
 {
-	public bool isPlaying;
-
 	public void Play()
 	{
-		isPlaying = true;
 	}
 }
 
 public static class NGUITools
 {
-	public static AudioClip lastSound;
-
-	// Records and logs the clip; there is no audio output, so no AudioSource is returned.
+	// Logs the clip; there is no audio output, so no AudioSource is returned.
 	public static AudioSource PlaySound(AudioClip clip)
 	{
-		lastSound = clip;
 		Debug.Log("PlaySound " + (clip == null ? "null" : clip.name));
 		return null;
 	}

@@ -429,7 +429,7 @@ public static class GameServer
 		var result = new Dictionary<string, object> { ["freeSpins"] = free, ["winChips"] = win, ["slots"] = Enumerable.Range(0, 5).Select(k => new[] { r[k], r[5 + k], r[10 + k] }),
 			["payLines"] = payLines.Count > 0 ? payLines : null, ["bonusGame"] = bonus, ["doubledownId"] = dd };
 		result[mj ? "isWinJackpots" : "isWinJackpot"] = mj ? new[] { jackpot, false, false } : jackpot;
-		return new Dictionary<string, object> { ["result"] = result, ["chips"] = acc.chips, ["coins"] = 0, ["doubledownId"] = dd,
+		return new Dictionary<string, object> { ["result"] = result, ["chips"] = acc.chips, ["coins"] = 0,
 			[mj ? "jackpots" : "jackpot"] = mj ? new[] { 301, 302, 303 }.Select(k => new { id = k, value = Jackpot(k) }) : Jackpot(jk) };
 	}
 
