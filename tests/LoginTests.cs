@@ -43,10 +43,13 @@ public class LoginTests
 		Assert.False(state.isLoggedIn);
 		Assert.Equal("", PlayerPrefs.GetString("password"));
 		Assert.Equal(0, PlayerPrefs.GetInt("settings/autoLogin"));
-		Thread.Sleep(300);
-		WSCheckNewUserMessages.newMessages = -1;
-		Harness.Run(Harness.Obj("Inbox"), new WSCheckNewUserMessages());
-		Assert.Equal(-1, WSCheckNewUserMessages.newMessages);
+		// Logout's request is not waited for: the old token stops working once it arrives.
+		Assert.True(SpinWait.SpinUntil(() =>
+		{
+			WSCheckNewUserMessages.newMessages = -1;
+			Harness.Run(Harness.Obj("Inbox"), new WSCheckNewUserMessages());
+			return WSCheckNewUserMessages.newMessages == -1;
+		}, 5000));
 
 		state.roomId = -1;
 		settings.Event("TAP");
