@@ -246,6 +246,7 @@ public class BanPhaoHoaInitScreen12 : BanPhaoHoaActionBase
 	{
 		base.OnEnter ();
 		totalDigged = 0;
+		gameState.userInfo.chipsBonus = PlayerPrefs.GetInt("free/chips");
 		dataIdx = 0;
 		diggingStates = 0;
 		count = 0;

@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Starts a gold-digging (or HaiDao) round: takes the times and multiplier labels, sets the digs
-/// left from the bonus game and resets the round's shared state.
+/// left from the bonus game, starts chipsBonus from the free room's balance and resets the round's
+/// shared state.
 /// </summary>
 public class GolddiggingInitScreen : GolddiggingActionBase {
 	[RequiredField, CheckForComponent(typeof(UILabel))]
@@ -22,6 +23,7 @@ public class GolddiggingInitScreen : GolddiggingActionBase {
 		remainingTimes = gameState.spinResult.bonusGameInfo.times;
 		diggingStates = 0;
 		totalDigged = 0;
+		gameState.userInfo.chipsBonus = PlayerPrefs.GetInt("free/chips");
 		luckValues.Clear();
 		luckyHoleFsm = null;
 

@@ -172,7 +172,6 @@ public class HaiDaoShow : HaiDaoActionBase
 			break;
 		case 6:
 			multiplierText.text = "X" + gameState.spinResult.bonusGameInfo.multiplier;
-			totalDigged += digValue;
 			if (_remainingTimes == 0)
 			{
 				base.Fsm.Event(resultEvent);

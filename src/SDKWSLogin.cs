@@ -63,6 +63,8 @@ public class SDKWSLogin : SDKWSBase
 
 	protected override void ProcessErrorResult(int code, string message)
 	{
+		// Kept for the forgotten-password screen that may follow.
+		gameState.userInfo.accountName = accountName;
 		ShowError(message);
 	}
 

@@ -51,6 +51,14 @@ public class AccountTests
 		Assert.Contains("[000000]0900000001[-]", Harness.Text("Forgot/Phone"));
 		Assert.Equal("OK", Harness.Run(Harness.Obj("Verify"), Forgot("123456", "fresh", "fresh"), "OK", "FAIL"));
 		Assert.Equal("OK", Login("fresh"));
+
+		// After a refused login, the recovery names and resets the typed account.
+		Assert.Equal("FAIL", Harness.Run(Harness.Obj("Form"), Login("player2", "wrong"), "OK", "FAIL"));
+		Harness.Fsm(Harness.Obj("Forgot2"), new FsmStateAction[] { init });
+		EngineLoop.Run(1);
+		Assert.EndsWith("[000000]player2", Harness.Text("Forgot/Name"));
+		Assert.Equal("OK", Harness.Run(Harness.Obj("Verify"), Forgot("123456", "new", "new"), "OK", "FAIL"));
+		Assert.Equal("OK", Harness.Run(Harness.Obj("Form"), Login("player2", "new"), "OK", "FAIL"));
 	}
 
 	[Fact]
@@ -138,7 +146,6 @@ public class AccountTests
 
 	static SDKWSForgotPassVerify Forgot(string otp, string password, string retyped)
 	{
-		ActionBase.gameState.userInfo.accountName = "player1";
 		return new SDKWSForgotPassVerify { otpInput = In("Form/Otp", otp), passwordInput = In("Form/New", password), retypedPasswordInput = In("Form/Re", retyped),
 			errorLabel = Error(), successEvent = new FsmEvent("OK"), failEvent = new FsmEvent("FAIL") };
 	}

@@ -39,15 +39,17 @@ public class BonusTests
 		return Harness.Obj("Header").GetComponent<PlayMakerFSM>().Fsm.ActiveStateName;
 	}
 
-	// Starts a dig round of room's bet: a key, a luck of 15 and a gold, two digs.
-	static void StartDigging(int room, string game)
+	// Starts a dig round of room's bet from a free balance of 2.500.000 (items: 1 key, 2 luck with
+	// its prize next, 4 gold).
+	static void StartDigging(int room, string game, int times, params int[] data)
 	{
 		Harness.Reset();
+		PlayerPrefs.SetInt("free/chips", 2500000);
 		ActionBase.gameState.roomId = room;
-		ActionBase.gameState.spinResult.bonusGameInfo = new BonusGameInfo(game, 2, new ArrayList { 1, 2, 15, 4 });
+		ActionBase.gameState.spinResult.bonusGameInfo = new BonusGameInfo(game, times, new ArrayList(data));
 		Header();
 		Harness.Run(Harness.Obj("Bonus"), new GolddiggingInitScreen { times = Harness.With<UILabel>("Bonus/Times"), multiplier = Harness.With<UILabel>("Bonus/Multiplier") });
-		Assert.Equal(("2", "X1"), (Harness.Text("Bonus/Times"), Harness.Text("Bonus/Multiplier")));
+		Assert.Equal((times.ToString(), "X1"), (Harness.Text("Bonus/Times"), Harness.Text("Bonus/Multiplier")));
 	}
 
 	// A hole's FSM as the bonus screen joins it: the show action entered again for each stage, the
@@ -75,7 +77,7 @@ public class BonusTests
 	[Fact]
 	public void GoldDiggingRoundDigsKeyLuckAndGoldToItsResult()
 	{
-		StartDigging(3, "GoldDigging");
+		StartDigging(3, "GoldDigging", 2, 1, 2, 15, 4);
 		GameObject board = Harness.Obj("Bonus/Board");
 		GameObject pick = Harness.With<UIButton>("Bonus/Board/Pick");
 		Harness.Get<UILabel>("Bonus/Board/Pick/value");
@@ -99,7 +101,7 @@ public class BonusTests
 
 		Assert.Equal("Result", Dig("Bonus/Gold", board).ActiveStateName);
 		Assert.True(Harness.Obj("Bonus/Gold/icon/gold").activeSelf);
-		Assert.Equal(("0", "380.000", 380000L), (Harness.Text("Bonus/Times"), Harness.Text("Bonus/Result"), ActionBase.gameState.userInfo.chipsBonus));
+		Assert.Equal(("0", "380.000", 2880000L), (Harness.Text("Bonus/Times"), Harness.Text("Bonus/Result"), ActionBase.gameState.userInfo.chipsBonus));
 		Assert.Equal("Money", HeaderState());
 
 		UILabelIncrement lucky = Value("Bonus/Lucky");
@@ -113,11 +115,12 @@ public class BonusTests
 	[Fact]
 	public void HaiDaoRoundDigsKeyLuckAndGoldToItsResult()
 	{
-		StartDigging(7, "HaiDao");
+		// A gold before the key: the result is what was credited.
+		StartDigging(7, "HaiDao", 3, 4, 1, 2, 15, 4);
 		Fsm tree = Hole("Bonus/Tree", Events(new HaiDaoShow { valueText = Value("Bonus/Tree/Value"), updateMoneyTarget = Header() }));
 		Assert.Equal("Result", tree.ActiveStateName);
-		Assert.Equal(("0", "X2", "3.800"), (Harness.Text("Bonus/Times"), Harness.Text("Bonus/Multiplier"), Harness.Text("Bonus/Result")));
-		Assert.Equal((3800L, 3800), (ActionBase.gameState.userInfo.chipsBonus, PlayerPrefs.GetInt("free/chips")));
+		Assert.Equal(("0", "X2", "4.200"), (Harness.Text("Bonus/Times"), Harness.Text("Bonus/Multiplier"), Harness.Text("Bonus/Result")));
+		Assert.Equal((2504200L, 2504200), (ActionBase.gameState.userInfo.chipsBonus, PlayerPrefs.GetInt("free/chips")));
 		EngineLoop.Run(60);
 		Assert.Equal("800", Harness.Text("Bonus/Tree/Value"));
 		Assert.Equal("Money", HeaderState());
@@ -146,7 +149,8 @@ public class BonusTests
 	public void FireworksRoundShootsUntilAZeroPrizeAndShowsTheTotal()
 	{
 		Harness.Reset();
-		ActionBase.gameState.roomId = 11;
+		PlayerPrefs.SetInt("free/chips", 2500000);
+		Harness.Run(Harness.Obj("Lobby"), new LobbyChooseRoom { roomId = 0 });
 		ActionBase.gameState.spinResult.bonusGameInfo = new BonusGameInfo("Fireworks", 4, new ArrayList { 3, 5, 0 }) { multiplier = 2 };
 		Harness.Run(Harness.Obj("VQS"), new BanPhaoHoaInitScreen12());
 		Fsm[] fireworks = { Firework(1), Firework(2), Firework(3) };
@@ -160,7 +164,7 @@ public class BonusTests
 		Assert.Equal("Idle", fireworks[1].ActiveStateName);
 		Assert.True(Harness.Get<BoxCollider>("VQS/Phao2").enabled);
 		fireworks[0].Event("GO");
-		Assert.Equal(("Idle", "3K"), (fireworks[0].ActiveStateName, Harness.Text("VQS/Phao1/Value")));
+		Assert.Equal(("Idle", "30K"), (fireworks[0].ActiveStateName, Harness.Text("VQS/Phao1/Value")));
 
 		foreach (Fsm f in fireworks.Skip(1))
 		{
@@ -169,9 +173,13 @@ public class BonusTests
 		}
 		Assert.Equal(("Idle", "Result"), (fireworks[1].ActiveStateName, fireworks[2].ActiveStateName));
 		EngineLoop.Run(60);
-		Assert.Equal(("6K", "10K", "16.000"), (Harness.Text("VQS/Camera-score/Panel/Label - Value 1"), Harness.Text("VQS/Phao2/Value"), Harness.Text("VQS/Result")));
-		Assert.Equal((16000L, 16000), (ActionBase.gameState.userInfo.chipsBonus, PlayerPrefs.GetInt("free/chips")));
+		Assert.Equal(("60K", "100K", "160.000"), (Harness.Text("VQS/Camera-score/Panel/Label - Value 1"), Harness.Text("VQS/Phao2/Value"), Harness.Text("VQS/Result")));
+		Assert.Equal((2660000L, 2660000), (ActionBase.gameState.userInfo.chipsBonus, PlayerPrefs.GetInt("free/chips")));
 		Assert.Equal("Money", HeaderState());
+		// Room 0 keeps the balance with the round's prizes.
+		Harness.Run(Harness.Obj("Lobby"), new LobbyChooseRoom { roomId = -1 });
+		Harness.Run(Harness.Obj("Lobby"), new LobbyChooseRoom { roomId = 0 });
+		Assert.Equal(2660000L, ActionBase.gameState.userInfo.chips);
 	}
 
 	[Fact]

@@ -17,6 +17,7 @@ public class RoomTests
 		PlayerPrefs.SetInt("free/freeSpins", 2);
 		PlayerPrefs.SetInt("free/jackpot", 7000);
 		GameState s = ActionBase.gameState;
+		(s.userInfo.chips, s.userInfo.freeSpins) = (25000000, 1);
 		Assert.Equal("FINISHED", Harness.Run(Harness.Obj("Lobby"), new LobbyChooseRoom { roomId = 0 }));
 		Assert.Equal(new object[] { 0, 50L, 2, 7000 }, new object[] { s.roomId, s.userInfo.chips, s.userInfo.freeSpins, s.roomInfo[0].jackpot });
 		Assert.Equal("1 3 15", string.Join(" ", s.betLines.ToArray()));
@@ -53,6 +54,7 @@ public class RoomTests
 		Assert.Same(Harness.Get<UIAtlas>("Room/Atlas0"), Harness.Get<UISprite>("Room/Reels/5/Slot 3/bg-hilight").atlas);
 		s.roomId = 8;
 		Harness.Run(reels, new IngameInitRoomTDK { slots = cells, roomAtlases = atlases, slotsBackground = Harness.Obj("Room/Bg") });
+		s.roomId = 0;
 		Assert.Same(bg, Harness.Get<UITexture>("Room/Bg").mainTexture);
 		foreach (string p in new[] { "1/Slot 0", "3/Slot 2/icon", "5/Slot 3/bg-hilight" })
 			Assert.Same(Harness.Get<UIAtlas>("Room/Atlas1"), Harness.Get<UISprite>("Room/Reels/" + p).atlas);
@@ -82,9 +84,6 @@ public class RoomTests
 		Harness.Run(reels, new IngameInitHilight3Q { lineMaterial = new Material(), renderTexture = rt, lineColors = new Color[20] });
 		Assert.False(IngameHilightBase.hilightLines[19].active);
 		Assert.Same(Harness.Obj("Room/Reels/Line 20"), IngameHilightBase.hilightCells[19]);
-		IngameHilightBase.hilightLines = null;
-		Harness.Run(reels, new IngameInitHilight12 { lineMaterial = new Material(), renderTexture = rt, lineColors = new Color[15] });
-		Assert.Equal(Enumerable.Range(1, 15), IngameHilightBase.hilightLines.Select(l => l.depth));
 
 		// Bet lines chosen on the screen, then told to show.
 		var betlines = Harness.Obj("Room/Betlines").AddComponent<PlayMakerFSM>().Fsm;
@@ -105,8 +104,17 @@ public class RoomTests
 		Harness.Run(room, new HideIAPAndroid { itemToHide = new FsmGameObject[] { Harness.Obj("Room/Shop"), Harness.Obj("Room/Buy") } });
 		Assert.False(Harness.Obj("Room/Shop").activeSelf || Harness.Obj("Room/Buy").activeSelf);
 
+		// Leaving room 0 gives back the account's chips and free spins.
 		Assert.Equal("FINISHED", Harness.Run(Harness.Obj("Lobby"), new LobbyChooseRoom { roomId = -1 }));
-		Assert.Equal(-1, s.roomId);
+		Assert.Equal((-1, 25000000L, 1), (s.roomId, s.userInfo.chips, s.userInfo.freeSpins));
+
+		// Each room builds its own highlights: fifteen lines in room 11, then twenty in room 1.
+		Harness.Run(Harness.Obj("Lobby"), new LobbyChooseRoom { roomId = 11 });
+		Harness.Run(reels, new IngameInitHilight12 { lineMaterial = new Material(), renderTexture = rt, lineColors = new Color[15] });
+		Assert.Equal(Enumerable.Range(1, 15), IngameHilightBase.hilightLines.Select(l => l.depth));
+		Harness.Run(Harness.Obj("Lobby"), new LobbyChooseRoom { roomId = 1 });
+		Harness.Run(reels, new IngameInitHilight3Q { lineMaterial = new Material(), renderTexture = rt, lineColors = new Color[20] });
+		Assert.Equal((20, 20), (IngameHilightBase.hilightLines.Count, IngameHilightBase.hilightCells.Length));
 
 		// A 4:3 screen scales the panel up and moves the fireworks.
 		(Screen.width, Screen.height) = (1024, 768);
