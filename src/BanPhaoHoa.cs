@@ -166,7 +166,7 @@ public class BanPhaoHoaShow : BanPhaoHoaActionBase {
 			valueTextCenter.TweenValue(toValue);
 			// Credits digValue, the full unscaled amount, even when the label shows thousands.
 			gameState.userInfo.chipsBonus += digValue;
-			PlayerPrefs.SetInt("free/chips", (int) gameState.userInfo.chipsBonus);
+			PlayerPrefs.SetString("free/chips", gameState.userInfo.chipsBonus.ToString());
 			Fsm.Event(updateMoneyTarget, updateMoneyEvent);
 			totalDigged += digValue;
 			
@@ -246,7 +246,7 @@ public class BanPhaoHoaInitScreen12 : BanPhaoHoaActionBase
 	{
 		base.OnEnter ();
 		totalDigged = 0;
-		gameState.userInfo.chipsBonus = PlayerPrefs.GetInt("free/chips");
+		gameState.userInfo.chipsBonus = long.Parse(PlayerPrefs.GetString("free/chips", PlayerPrefs.GetInt("free/chips").ToString()));
 		dataIdx = 0;
 		diggingStates = 0;
 		count = 0;

@@ -23,7 +23,7 @@ public class GolddiggingInitScreen : GolddiggingActionBase {
 		remainingTimes = gameState.spinResult.bonusGameInfo.times;
 		diggingStates = 0;
 		totalDigged = 0;
-		gameState.userInfo.chipsBonus = PlayerPrefs.GetInt("free/chips");
+		gameState.userInfo.chipsBonus = long.Parse(PlayerPrefs.GetString("free/chips", PlayerPrefs.GetInt("free/chips").ToString()));
 		luckValues.Clear();
 		luckyHoleFsm = null;
 

@@ -158,9 +158,7 @@ public class GolddiggingShowHole : GolddiggingActionBase {
 						valueText.TweenValue(toValue);
 						
 						gameState.userInfo.chipsBonus += digValue;
-						// The stored value is cast to int, so a chip bonus above int range would
-						// be cut.
-						PlayerPrefs.SetInt("free/chips", (int) gameState.userInfo.chipsBonus);	
+						PlayerPrefs.SetString("free/chips", gameState.userInfo.chipsBonus.ToString());	
 						
 						Fsm.Event(updateMoneyTarget, updateMoneyEvent);
 						

@@ -152,10 +152,8 @@ public class HaiDaoShow : HaiDaoActionBase
 		case 4:
 			multiplierText.text = "X" + gameState.spinResult.bonusGameInfo.multiplier;
 			valueText.TweenValue(toValue);
-			// Chips are stored as an int in PlayerPrefs, so a balance above int.MaxValue is
-			// truncated by the cast.
 			gameState.userInfo.chipsBonus += digValue;
-			PlayerPrefs.SetInt("free/chips", (int)gameState.userInfo.chipsBonus);
+			PlayerPrefs.SetString("free/chips", gameState.userInfo.chipsBonus.ToString());
 			base.Fsm.Event(updateMoneyTarget, updateMoneyEvent);
 			totalDigged += digValue;
 			// Uses the local count set in stage 5, not the shared remainingTimes, to decide

@@ -13,8 +13,8 @@ public class IngameAutoSpin : ActionBase
 	{
 		base.OnEnter();
 
-        // The cost of a spin is the room bet times the number of bet lines.
-        if (gameState.userInfo.chips < gameState.roomInfo[gameState.roomId].bet * gameState.betLines.Count)
+        // The cost of a spin is the room bet times the number of bet lines; stopping auto spin costs nothing.
+        if (!gameState.isAutoSpin && gameState.userInfo.chips < gameState.roomInfo[gameState.roomId].bet * gameState.betLines.Count)
         {
             MessageBox.ShowNotification("Bạn không có đủ sao để quay. Hãy nạp thêm sao để chơi game.");
             Finish();

@@ -27,7 +27,7 @@ public class LobbyChooseRoom : ActionBase
 		{
 			accountChips = gameState.userInfo.chips;
 			accountFreeSpins = gameState.userInfo.freeSpins;
-			gameState.userInfo.chips = PlayerPrefs.GetInt("free/chips");
+			gameState.userInfo.chips = long.Parse(PlayerPrefs.GetString("free/chips", PlayerPrefs.GetInt("free/chips").ToString()));
 			gameState.betLinesText = PlayerPrefs.GetString("free/bet", "[1]");
 			gameState.userInfo.freeSpins = PlayerPrefs.GetInt("free/freeSpins");
 			gameState.roomInfo[0].jackpot = PlayerPrefs.GetInt("free/jackpot");

@@ -23,8 +23,8 @@ public class LobbyInitScreen : ActionBase
 	protected void DoInitScreen()
 	{
 		// -1 marks a first run: the free-play values are seeded only when no chip count is stored
-		// yet.
-		if (PlayerPrefs.GetInt("free/chips", -1) == -1)
+		// yet, neither as an int nor as the text that holds a larger count.
+		if (PlayerPrefs.GetInt("free/chips", -1) == -1 && PlayerPrefs.GetString("free/chips") == string.Empty)
 		{
 			PlayerPrefs.SetInt("free/chips", 100000000); 
 			PlayerPrefs.SetString("free/bet", "[1]");

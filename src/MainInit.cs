@@ -38,8 +38,9 @@ public class MainInit : ActionBase
 		gameState.cpId = content[2];
 		gameState.facebookId = content[3];
 
-		gameState.deviceUid = GetDeviceId();
-		gameState.imei = GetIMEI();
+		// The JNI bridge is there only on Android; elsewhere the engine gives the device id.
+		gameState.deviceUid = Application.platform == RuntimePlatform.Android ? GetDeviceId() : SystemInfo.deviceUniqueIdentifier;
+		gameState.imei = Application.platform == RuntimePlatform.Android ? GetIMEI() : string.Empty;
 
 		// create screen
 		Transform screenRoot = Owner.transform;

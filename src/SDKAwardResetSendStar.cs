@@ -46,9 +46,12 @@ public class SDKAwardResetSendStar : FsmStateAction
 		descriptionInput.Value.GetComponent<UIInput>().value = string.Empty;
 		errorLabel.Value.GetComponent<UILabel>().text = string.Empty;
 		errorLabel.Value.SetActive(false);
-		// errorLabel2 is not a required field, yet it is used without a null check.
-		errorLabel2.Value.GetComponent<UILabel>().text = string.Empty;
-		errorLabel2.Value.SetActive(false);
+		// errorLabel2 is not a required field.
+		if (errorLabel2.Value != null)
+		{
+			errorLabel2.Value.GetComponent<UILabel>().text = string.Empty;
+			errorLabel2.Value.SetActive(false);
+		}
 
 		accountLabel.text = string.Empty;
 		numberLabel.text = string.Empty;

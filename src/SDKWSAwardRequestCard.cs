@@ -15,12 +15,15 @@ public class SDKWSAwardRequestCard : SDKWSBase
     [RequiredField]
     public FsmEvent failEvent;
 
+    // The provider of this request: the shared event data may hold another by the time the answer comes.
+    private string provider;
+
     #region ACTION LOGIC
     public override void OnEnter()
     {
         try
         {
-            string provider = Fsm.EventData.StringData.Trim();
+            provider = Fsm.EventData.StringData.Trim();
             if (provider == string.Empty)
             {
                 errorLabel.Value.GetComponent<UILabel>().text = "Bạn chưa chọn loại thẻ cào";
@@ -75,7 +78,7 @@ public class SDKWSAwardRequestCard : SDKWSBase
             GameState.FormatLong(System.Int64.Parse(result["money"].ToString())),
             GameState.FormatLong(System.Int64.Parse(result["deposit"].ToString())));
 		long vil = gameState.userInfo.chips - System.Int64.Parse (result ["deposit"].ToString ());
-		switch (Fsm.EventData.StringData.Trim ()) {
+		switch (provider) {
 		case "vinaphone":
 			DeltaDNAManager.PlayerSell (DeltaDNAManager.ChargeType.VINA, Int32.Parse (result ["deposit"].ToString ()), Int32.Parse (result ["money"].ToString ()), vil);
 			break;

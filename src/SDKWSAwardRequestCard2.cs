@@ -19,6 +19,9 @@ public class SDKWSAwardRequestCard2 : SDKWSBase
     [RequiredField]
     public FsmEvent failEvent;
 
+    // The provider of this request: the shared event data may hold another by the time the answer comes.
+    private string provider;
+
     #region ACTION LOGIC
     public override void OnEnter()
     {
@@ -35,7 +38,7 @@ public class SDKWSAwardRequestCard2 : SDKWSBase
                 return;
             }
 
-            string provider = Fsm.EventData.StringData.Trim();
+            provider = Fsm.EventData.StringData.Trim();
             if (provider == string.Empty)
             {
                 errorLabel.Value.GetComponent<UILabel>().text = "Bạn chưa chọn loại thẻ cào";
@@ -90,7 +93,7 @@ public class SDKWSAwardRequestCard2 : SDKWSBase
             GameState.FormatLong(System.Int64.Parse(result["money"].ToString())),
             GameState.FormatLong(System.Int64.Parse(result["deposit"].ToString())));
 		long vil = gameState.userInfo.chips -System.Int64.Parse (result ["deposit"].ToString ());
-		switch (Fsm.EventData.StringData.Trim ()) {
+		switch (provider) {
 		case "vinaphone":
 			DeltaDNAManager.PlayerSell (DeltaDNAManager.ChargeType.VINA,Int32.Parse (result["deposit"].ToString()),Int32.Parse (result ["money"].ToString()),vil);
 			break;

@@ -89,8 +89,8 @@ public class TXWSGameInfo : TXWSBase
 
         lbTime.text = TXActionBase.taiXiuInfo.remaining.ToString();
 
-        // When "detail" is absent, the BET, BAL, PAY and FIN branches below still index into it,
-        // so they only work on responses that include it.
+        // When "detail" is absent, the bet labels are cleared and the stages below wait for a
+        // response that includes it.
         IDictionary detail = result["detail"] as IDictionary;
         if (detail != null)
         {
@@ -117,11 +117,6 @@ public class TXWSGameInfo : TXWSBase
             betXiu.text = string.Empty;
         }
 
-        // This runs after both branches, so the cleared bet labels in the else branch are always
-        // refilled from the totals kept from the previous poll.
-        betTai.text = GameState.FormatLong(TXActionBase.taixiuResult.totalBetTai);
-        betXiu.text = GameState.FormatLong(TXActionBase.taixiuResult.totalBetXiu);
-
         // A negative countdown is read as maintenance: the maintenance object is shown and the
         // fail event fires instead of the success event.
         if (TXActionBase.taiXiuInfo.remaining < 0)
@@ -134,7 +129,7 @@ public class TXWSGameInfo : TXWSBase
 
         // Each stage runs its one-time setup only when the cached stage differs, so repeated polls
         // in the same stage only refresh the totals.
-        switch (result["stage"].ToString())
+        switch (detail == null ? null : result["stage"].ToString())
         {
             case ("BET"):
 
@@ -240,11 +235,15 @@ public class TXWSGameInfo : TXWSBase
 
                     // Weights use the gross pools before refunds, so they show which side was
                     // heavier; for example 300 and 100 give 0.75 and 0.25. Two zero pools give
-                    // NaN, and then the XIU markers are shown.
+                    // half each, as in BET, and then the XIU markers are shown.
                     float taiW = Int32.Parse(detail["tai"].ToString())/
                               (float) (Int32.Parse(detail["tai"].ToString()) + Int32.Parse(detail["xiu"].ToString()));
                     float xiuW = Int32.Parse(detail["xiu"].ToString())/
                               (float) (Int32.Parse(detail["tai"].ToString()) + Int32.Parse(detail["xiu"].ToString()));
+                    if (float.IsNaN(taiW))
+                    {
+                        taiW = xiuW = 0.5f;
+                    }
 
                     if (taiW > xiuW)
                     {
@@ -424,6 +423,13 @@ public class TXWSGameInfo : TXWSBase
 
                 TXActionBase.taiXiuInfo.stage = "FIN";
                 break;
+        }
+
+        // The bet labels show the totals that the stage has just updated.
+        if (detail != null)
+        {
+            betTai.text = GameState.FormatLong(TXActionBase.taixiuResult.totalBetTai);
+            betXiu.text = GameState.FormatLong(TXActionBase.taixiuResult.totalBetXiu);
         }
 
         Fsm.Event(successTarget, successEvent);

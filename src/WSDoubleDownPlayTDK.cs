@@ -55,7 +55,7 @@ public class WSDoubleDownPlayTDK : WSBase
 		// Room 0 plays offline: the stake is removed first, then a 70% chance returns double it.
 		if (gameState.roomId == 0) {
 			gameState.userInfo.chips -= gameState.lastWinChip;
-			PlayerPrefs.SetInt ("free/chips", (int)gameState.userInfo.chips);
+			PlayerPrefs.SetString ("free/chips", gameState.userInfo.chips.ToString ());
 
 			// The round counter persists in PlayerPrefs across sessions.
 			int round = PlayerPrefs.GetInt ("RoundDD");
@@ -70,7 +70,7 @@ public class WSDoubleDownPlayTDK : WSBase
 					WinChip.Value = (gameState.lastWinChip * 2).ToString ();
 					gameState.lastWinChip = long.Parse (WinChip.Value);
 					gameState.userInfo.chips += gameState.lastWinChip;
-					PlayerPrefs.SetInt ("free/chips", (int)gameState.userInfo.chips);
+					PlayerPrefs.SetString ("free/chips", gameState.userInfo.chips.ToString ());
 
 					// The wheel is aimed at the winning side: on a win it lands on the chosen
 					// side, on a loss on the other.
@@ -134,8 +134,8 @@ public class WSDoubleDownPlayTDK : WSBase
 			Round.Value = int.Parse (result ["round"].ToString ());
 			gameState.roundDoubleDown = Round.Value;
 			
-			// A win of zero counts as a loss; int.Parse fails if the win exceeds int range.
-			if (int.Parse (WinChip.Value) > 0) {
+			// A win of zero counts as a loss.
+			if (long.Parse (WinChip.Value) > 0) {
 				if (Choice.Value == "Pig") {
 					CalculateZRotation (true);
 				} else {

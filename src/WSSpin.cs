@@ -138,8 +138,8 @@ public class WSSpin : WSBase
       // at bet 100 adds 15.
       gameState.roomInfo[0].jackpot += (gameState.betLines.Count - (gameState.spinResult.payLines == null ? 0 : gameState.spinResult.payLines.Count)) * bet / 100;
 
-            // Chips are stored as int, so a balance above int.MaxValue does not survive the cast.
-            PlayerPrefs.SetInt("free/chips", (int)gameState.userInfo.chips);
+            // Chips are stored as text, so a balance above int.MaxValue survives.
+            PlayerPrefs.SetString("free/chips", gameState.userInfo.chips.ToString());
       PlayerPrefs.SetString("free/bet", gameState.betLinesText);
       PlayerPrefs.SetInt("free/freeSpins", gameState.userInfo.freeSpins);
       PlayerPrefs.SetInt("free/jackpot", gameState.roomInfo[0].jackpot);

@@ -120,7 +120,7 @@ public class BonusTests
 		Fsm tree = Hole("Bonus/Tree", Events(new HaiDaoShow { valueText = Value("Bonus/Tree/Value"), updateMoneyTarget = Header() }));
 		Assert.Equal("Result", tree.ActiveStateName);
 		Assert.Equal(("0", "X2", "4.200"), (Harness.Text("Bonus/Times"), Harness.Text("Bonus/Multiplier"), Harness.Text("Bonus/Result")));
-		Assert.Equal((2504200L, 2504200), (ActionBase.gameState.userInfo.chipsBonus, PlayerPrefs.GetInt("free/chips")));
+		Assert.Equal((2504200L, "2504200"), (ActionBase.gameState.userInfo.chipsBonus, PlayerPrefs.GetString("free/chips")));
 		EngineLoop.Run(60);
 		Assert.Equal("800", Harness.Text("Bonus/Tree/Value"));
 		Assert.Equal("Money", HeaderState());
@@ -174,7 +174,7 @@ public class BonusTests
 		Assert.Equal(("Idle", "Result"), (fireworks[1].ActiveStateName, fireworks[2].ActiveStateName));
 		EngineLoop.Run(60);
 		Assert.Equal(("60K", "100K", "160.000"), (Harness.Text("VQS/Camera-score/Panel/Label - Value 1"), Harness.Text("VQS/Phao2/Value"), Harness.Text("VQS/Result")));
-		Assert.Equal((2660000L, 2660000), (ActionBase.gameState.userInfo.chipsBonus, PlayerPrefs.GetInt("free/chips")));
+		Assert.Equal((2660000L, "2660000"), (ActionBase.gameState.userInfo.chipsBonus, PlayerPrefs.GetString("free/chips")));
 		Assert.Equal("Money", HeaderState());
 		// Room 0 keeps the balance with the round's prizes.
 		Harness.Run(Harness.Obj("Lobby"), new LobbyChooseRoom { roomId = -1 });

@@ -36,7 +36,7 @@ public class DoubleDownTests
 		OnDevice(1000);
 		bool won = Play("Pig", out var dd) == "WIN";
 		Assert.Equal(won ? 51000 : 49000, s.userInfo.chips);
-		Assert.Equal(s.userInfo.chips, PlayerPrefs.GetInt("free/chips"));
+		Assert.Equal(s.userInfo.chips.ToString(), PlayerPrefs.GetString("free/chips"));
 		Assert.Equal((1, 1, 1), (dd.Round.Value, s.roundDoubleDown, PlayerPrefs.GetInt("RoundDD")));
 		Assert.StartsWith("playerBetDoubleDown: 0, 1", DeltaDNAManager.lastEvent);
 
@@ -47,6 +47,9 @@ public class DoubleDownTests
 		won = Play("Lobster", out dd) == "WIN";
 		Assert.Equal(chips + (won ? 500 : -500), s.userInfo.chips);
 		Assert.Equal((won ? "1000" : "0", 1), (dd.WinChip.Value, s.roundDoubleDown));
+		// A win past the int range is a win like any other.
+		Assert.Equal("WIN", Harness.Answering("{\"status\":{\"code\":0},\"chips\":9000000000,\"win\":3000000000,\"round\":2}", () => Play("Pig", out dd)));
+		Assert.Equal((3000000000, 9000000000), (s.lastWinChip, s.userInfo.chips));
 
 		var hls = new[] { Harness.Obj("DoubleDown/Hl0"), Harness.Obj("DoubleDown/Hl1") };
 		hls[1].SetActive(false);
@@ -71,6 +74,17 @@ public class DoubleDownTests
 			Assert.Equal(won, dd.ZRotation.Value < 150);
 		}
 		Assert.Equal(2, seen.Count);
+
+		// A balance past the int range is saved whole, and room 0 reads it back so.
+		string last = null;
+		for (int i = 0; i < 40 && last != "WIN"; i++)
+		{
+			OnDevice(1000);
+			s.userInfo.chips = int.MaxValue;
+			last = Play("Pig", out _);
+		}
+		Harness.Run(Harness.Obj("Lobby"), new LobbyChooseRoom { roomId = 0 });
+		Assert.Equal(2147484647, s.userInfo.chips);
 
 		Harness.LogIn();
 		seen.Clear();

@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
 using HutongGames.PlayMaker;
 using UnityEngine;
 using Xunit;
@@ -29,12 +31,65 @@ public static class Harness
 		if (withServer)
 		{
 			server?.Dispose();
-			var probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
+			int port = FreePort();
 			server = GameServer.Start(port);
 			Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:" + port);
+		}
+	}
+
+	static int FreePort()
+	{
+		var probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		return port;
+	}
+
+	/// <summary>Runs run with the game's server at host:port, as when it is out of reach or answers otherwise.</summary>
+	public static T Through<T>(string server, Func<T> run)
+	{
+		string before = Environment.GetEnvironmentVariable("GAME_SERVER");
+		Environment.SetEnvironmentVariable("GAME_SERVER", server);
+		try
+		{
+			return run();
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("GAME_SERVER", before);
+		}
+	}
+
+	/// <summary>Runs run with the game's server out of reach.</summary>
+	public static T Offline<T>(Func<T> run)
+	{
+		return Through("127.0.0.1:" + FreePort(), run);
+	}
+
+	/// <summary>Runs run against a server on this machine that gives every request the one answer.</summary>
+	public static T Answering<T>(string json, Func<T> run)
+	{
+		int port = FreePort();
+		var listener = new HttpListener();
+		listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+		listener.Start();
+		Task.Run(async () =>
+		{
+			while (true)
+			{
+				HttpListenerContext c = await listener.GetContextAsync();
+				c.Response.OutputStream.Write(Encoding.UTF8.GetBytes(json));
+				c.Response.Close();
+			}
+		});
+		try
+		{
+			return Through("127.0.0.1:" + port, run);
+		}
+		finally
+		{
+			listener.Stop();
 		}
 	}
 

@@ -128,7 +128,7 @@ public class ReelTests
 		Assert.Equal("DONE", Harness.Run(machine, show, "DONE"));
 		Assert.Equal(0, IngameHilightBase.hilightLine);
 
-		// Auto spin starts the next spin; short of chips it stops with a message and keeps its state.
+		// Auto spin starts the next spin; short of chips it can still be stopped, and not started again.
 		var auto = Harness.Get<UIButton>("Auto");
 		Harness.Run(auto.gameObject, new IngameAutoSpin { eventTarget = To(events), eventName = new FsmEvent("SPIN") });
 		Assert.True(s.isAutoSpin && !auto.isEnabled);
@@ -139,7 +139,13 @@ public class ReelTests
 		Assert.Equal(new[] { "MESSAGEBOX / Show", "SPIN" }, new[] { box.ActiveStateName, events.ActiveStateName });
 		Assert.False(s.isSpinning);
 		Harness.Run(auto.gameObject, new IngameAutoSpin { eventTarget = To(events), eventName = new FsmEvent("DONE") });
-		Assert.True(s.isAutoSpin);
+		Assert.False(s.isAutoSpin);
+		Assert.Equal(("btn-autospin", true), (auto.normalSprite, auto.isEnabled));
+		box = Listen("Box2", new[] { "MESSAGEBOX / Show" });
+		EngineLoop.Frame();
+		Harness.Run(auto.gameObject, new IngameAutoSpin { eventTarget = To(events), eventName = new FsmEvent("DONE") });
+		Assert.False(s.isAutoSpin);
+		Assert.Equal("MESSAGEBOX / Show", box.ActiveStateName);
 		Assert.Equal("FINISHED", Harness.Run(machine, new IngameBackToLobby()));
 	}
 }

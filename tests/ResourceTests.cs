@@ -37,6 +37,9 @@ public class ResourceTests
 	{
 		Settings();
 		string file = Path.Combine(Application.persistentDataPath, "Ads.png");
+		File.Delete(file);
+		// A download that fails is tried again at the next start.
+		Assert.Equal("ERROR", Harness.Offline(() => Harness.Run(Harness.Obj("Ad"), Ad(), "DONE", "ERROR")));
 		Assert.Equal("DONE", Harness.Run(Harness.Obj("Ad"), Ad(), "DONE", "ERROR"));
 		Assert.Equal(1, ActionBase.gameState.AdsTextures.width);
 		Assert.Equal(1, PlayerPrefs.GetInt("haveEvent"));
@@ -56,6 +59,9 @@ public class ResourceTests
 	public void LobbyShowsOneBannerPerEventOrTheReviewBannerWithoutIAP()
 	{
 		Settings();
+		File.Delete(Path.Combine(Application.persistentDataPath, "Event0.png"));
+		// A download that fails is tried again at the next start.
+		Assert.Equal("ERROR", Harness.Offline(() => Harness.Run(Harness.Obj("Lobby"), Lobby("Lobby/List0"), "DONE", "ERROR")));
 		WWWLobbyEvent lobby = Lobby("Lobby/List1");
 		Assert.Equal("DONE", Harness.Run(Harness.Obj("Lobby"), lobby, "DONE", "ERROR"));
 		Assert.Equal(2, lobby.eventParent.childCount);
@@ -74,6 +80,8 @@ public class ResourceTests
 		Assert.Equal("DONE", Harness.Run(Harness.Obj("Lobby"), lobby, "DONE", "ERROR"));
 		Assert.Equal(7, lobby.eventParent.GetChild(1).Find("Sprite").GetComponent<UITexture>().mainTexture.width);
 
+		// Without IAP the review banner shows, even with no events stored.
+		PlayerPrefs.SetString("lobbyEvents", "");
 		ActionBase.gameState.enableIAP = false;
 		lobby = Lobby("Lobby/List3");
 		lobby.TextureReview = new Texture2D(4, 4);

@@ -76,8 +76,8 @@ public class SpinTests
 			Assert.Equal(r.freeSpins, s.userInfo.freeSpins);
 			Assert.Equal((r.isWinJackpot ? 50000000 : jackpot) + (15 - r.payLines.Count) * bet / 100, s.roomInfo[0].jackpot);
 			Assert.Equal(r.winChips, s.lastWinChip);
-			Assert.Equal(new object[] { (int)s.userInfo.chips, s.userInfo.freeSpins, s.roomInfo[0].jackpot, ++n, lines },
-				new object[] { PlayerPrefs.GetInt("free/chips"), PlayerPrefs.GetInt("free/freeSpins"), PlayerPrefs.GetInt("free/jackpot"), PlayerPrefs.GetInt("free/spins"), PlayerPrefs.GetString("free/bet") });
+			Assert.Equal(new object[] { s.userInfo.chips.ToString(), s.userInfo.freeSpins, s.roomInfo[0].jackpot, ++n, lines },
+				new object[] { PlayerPrefs.GetString("free/chips"), PlayerPrefs.GetInt("free/freeSpins"), PlayerPrefs.GetInt("free/jackpot"), PlayerPrefs.GetInt("free/spins"), PlayerPrefs.GetString("free/bet") });
 		}
 		Assert.Equal(1, ActionBase.freeSpinDone);
 		Assert.Equal(s.spinResult.winChips, ActionBase.freeSpinEarned);

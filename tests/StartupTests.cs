@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using HutongGames.PlayMaker;
 using UnityEngine;
@@ -22,5 +23,18 @@ public class StartupTests
 		Assert.NotNull(GameObject.Find("UI Root/Lobby(Clone)"));
 		Assert.NotNull(GameObject.Find("UI Root/Settings(Clone)"));
 		Assert.Null(GameObject.Find("UI Root/Loading(Clone)"));
+
+		// Off Android there is no Java bridge: the engine's device id stands in, with no IMEI.
+		ActionBase.gameState = state = new GameState();
+		Environment.SetEnvironmentVariable("GAME_PLATFORM", "IPhonePlayer");
+		try
+		{
+			Assert.Equal("FINISHED", Harness.Run(Harness.Obj("UI Root"), new MainInit { screenNames = init.screenNames }));
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("GAME_PLATFORM", null);
+		}
+		Assert.Equal(("1", "device-1", ""), (state.serviceId, state.deviceUid, state.imei));
 	}
 }

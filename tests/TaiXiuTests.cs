@@ -94,6 +94,9 @@ public class TaiXiuTests
 			}
 		}
 		Assert.Single(TXActionBase.taixiuLog.lines, l => l.StartsWith("==== BẮT ĐẦU PHIÊN #"));
+		// A poll without the round's detail clears the players' counts and waits for the next one.
+		Assert.Equal("successEvent", Harness.Answering("{\"status\":{\"code\":0},\"taiXiuId\":7,\"remaining\":30,\"stage\":\"BET\"}", () => Run(info)));
+		Assert.Equal(("0", "FIN"), (Text("userBetTai"), TXActionBase.taiXiuInfo.stage));
 
 		Assert.Equal("successEvent", Run(Wire(new TXWSRefund())));
 		Assert.Equal(("5.000", ""), (Text("lbPlayerBetTai"), Text("lbPlayerBetXiu")));

@@ -12,6 +12,9 @@ namespace UnityEngine
 
 		public static string streamingAssetsPath => Setting("GAME_STREAMING_ASSETS", Path.Combine(AppContext.BaseDirectory, "StreamingAssets"));
 
+		// The platform that the game runs on (GAME_PLATFORM), an Android device unless it says otherwise.
+		public static RuntimePlatform platform => Enum.Parse<RuntimePlatform>(Setting("GAME_PLATFORM", "Android"));
+
 		public static string persistentDataPath => Directory.CreateDirectory(Setting("GAME_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-data"))).FullName;
 
 		internal static string Setting(string name, string fallback)
@@ -268,11 +271,28 @@ namespace UnityEngine
 	{
 	}
 
+	public enum RuntimePlatform
+	{
+		Android,
+		IPhonePlayer,
+		WindowsEditor
+	}
+
+	public static class SystemInfo
+	{
+		public static string deviceUniqueIdentifier => Application.Setting("GAME_DEVICE_ID", "device-1");
+	}
+
 	// The device: answers the calls that read android_id (GAME_DEVICE_ID) and the IMEI (GAME_IMEI).
+	// Off Android, as in the engine, there is no Java bridge and the calls throw.
 	public class AndroidJavaObject
 	{
 		public AndroidJavaObject(string className)
 		{
+			if (Application.platform != RuntimePlatform.Android)
+			{
+				throw new UnityException();
+			}
 		}
 
 		public T GetStatic<T>(string fieldName)

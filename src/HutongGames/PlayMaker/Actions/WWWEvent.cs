@@ -58,6 +58,7 @@ namespace HutongGames.PlayMaker.Actions
         PlayerPrefs.SetInt("haveEvent", 0);
         Fsm.Event(isError);
         Finish();
+        return;
       }
       else
       {
@@ -69,9 +70,6 @@ namespace HutongGames.PlayMaker.Actions
         }
         else
         {
-          // The key is saved before the download, so a failed download still leaves the cache
-          // marked as current.
-          PlayerPrefs.SetString("urlAdsLocal", PlayerPrefs.GetString("startUpAds"));
           isLocal = false;
         }
 
@@ -136,6 +134,8 @@ namespace HutongGames.PlayMaker.Actions
           byte[] bytes = wwwObject.texture.EncodeToPNG();
           // The PNG is written only on the remote path; the local path reads this same file.
           File.WriteAllBytes(Application.persistentDataPath + "/Ads.png", bytes);
+          // The cache key is saved once the file is, so a failed download is tried again.
+          PlayerPrefs.SetString("urlAdsLocal", PlayerPrefs.GetString("startUpAds"));
           PlayerPrefs.SetInt("haveEvent", 1);
           Fsm.Event(isDone);
           Finish();

@@ -99,8 +99,8 @@ namespace HutongGames.PlayMaker.Actions
 		{
             listEvents = JSON.JsonDecode(PlayerPrefs.GetString("lobbyEvents")) as IList;
 
-            // lobbyEvents must decode as a list, since Count is read before any null check.
-            countEvent = listEvents.Count;
+            // No stored lobbyEvents counts as no events.
+            countEvent = listEvents == null ? 0 : listEvents.Count;
 
             if(!gameState.enableIAP)
             {
@@ -111,7 +111,7 @@ namespace HutongGames.PlayMaker.Actions
             else
             {
                 countLoad = 0;
-                if (listEvents.Count == 0)
+                if (countEvent == 0)
                 {
                     Fsm.Event(isError);
                     Finish();
@@ -126,7 +126,6 @@ namespace HutongGames.PlayMaker.Actions
                     }
                     else
                     {
-                        PlayerPrefs.SetString("lobbyEventsLocal", PlayerPrefs.GetString("lobbyEvents"));
                         isLocal = false;
                     }
 
@@ -193,6 +192,9 @@ namespace HutongGames.PlayMaker.Actions
                     }
                     else
                     {
+                        // The cache key is saved once every image is, so a failed download is
+                        // tried again.
+                        PlayerPrefs.SetString("lobbyEventsLocal", PlayerPrefs.GetString("lobbyEvents"));
                         tableEvent.Reposition();
                         Fsm.Event(isDone);
                         Finish();
