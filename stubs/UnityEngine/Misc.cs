@@ -274,8 +274,7 @@ namespace UnityEngine
 	public enum RuntimePlatform
 	{
 		Android,
-		IPhonePlayer,
-		WindowsEditor
+		IPhonePlayer
 	}
 
 	public static class SystemInfo
