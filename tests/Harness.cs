@@ -46,25 +46,25 @@ public static class Harness
 		return port;
 	}
 
-	/// <summary>Runs run with the game's server at host:port, as when it is out of reach or answers otherwise.</summary>
-	public static T Through<T>(string server, Func<T> run)
+	/// <summary>Runs run with the setting (an environment variable) at value, then puts it back.</summary>
+	public static T WithSetting<T>(string name, string value, Func<T> run)
 	{
-		string before = Environment.GetEnvironmentVariable("GAME_SERVER");
-		Environment.SetEnvironmentVariable("GAME_SERVER", server);
+		string before = Environment.GetEnvironmentVariable(name);
+		Environment.SetEnvironmentVariable(name, value);
 		try
 		{
 			return run();
 		}
 		finally
 		{
-			Environment.SetEnvironmentVariable("GAME_SERVER", before);
+			Environment.SetEnvironmentVariable(name, before);
 		}
 	}
 
 	/// <summary>Runs run with the game's server out of reach.</summary>
 	public static T Offline<T>(Func<T> run)
 	{
-		return Through("127.0.0.1:" + FreePort(), run);
+		return WithSetting("GAME_SERVER", "127.0.0.1:" + FreePort(), run);
 	}
 
 	/// <summary>Runs run against a server on this machine that gives every request the one answer.</summary>
@@ -85,7 +85,7 @@ public static class Harness
 		});
 		try
 		{
-			return Through("127.0.0.1:" + port, run);
+			return WithSetting("GAME_SERVER", "127.0.0.1:" + port, run);
 		}
 		finally
 		{

@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using HutongGames.PlayMaker;
 using UnityEngine;
@@ -26,15 +25,7 @@ public class StartupTests
 
 		// Off Android there is no Java bridge: the engine's device id stands in, with no IMEI.
 		ActionBase.gameState = state = new GameState();
-		Environment.SetEnvironmentVariable("GAME_PLATFORM", "IPhonePlayer");
-		try
-		{
-			Assert.Equal("FINISHED", Harness.Run(Harness.Obj("UI Root"), new MainInit { screenNames = init.screenNames }));
-		}
-		finally
-		{
-			Environment.SetEnvironmentVariable("GAME_PLATFORM", null);
-		}
+		Assert.Equal("FINISHED", Harness.WithSetting("GAME_PLATFORM", "IPhonePlayer", () => Harness.Run(Harness.Obj("UI Root"), new MainInit { screenNames = init.screenNames })));
 		Assert.Equal(("1", "device-1", ""), (state.serviceId, state.deviceUid, state.imei));
 	}
 }
