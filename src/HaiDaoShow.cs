@@ -58,7 +58,7 @@ public class HaiDaoShow : HaiDaoActionBase
 
 	protected const int STAGE_PLAY_VALUE_EFFECT_X = 7;
 
-	protected int stage = 5;
+	protected int stage = STAGE_CALL_WS;
 
 	protected int itemId;
 
@@ -77,7 +77,7 @@ public class HaiDaoShow : HaiDaoActionBase
 		base.OnEnter();
 		switch (stage)
 		{
-		case 5:
+		case STAGE_CALL_WS:
 			// The data array holds the item id at dataIdx; for ITEM_LUCK the prize amount sits in
 			// the next slot.
 			itemId = int.Parse(gameState.spinResult.bonusGameInfo.data[dataIdx].ToString());
@@ -86,7 +86,7 @@ public class HaiDaoShow : HaiDaoActionBase
 			_multiplier = gameState.spinResult.bonusGameInfo.multiplier;
 			// A key raises the multiplier instead of spending a pick, so the remaining count only
 			// drops for other items.
-			if (itemId == 1)
+			if (itemId == ITEM_KEY)
 			{
 				_multiplier++;
 			}
@@ -99,11 +99,11 @@ public class HaiDaoShow : HaiDaoActionBase
 			// advances it once more to skip its prize slot.
 			dataIdx++;
 			base.Fsm.Event(webserviceEvent);
-			stage = 0;
+			stage = STAGE_PROCESS_DATA;
 			break;
-		case 0:
+		case STAGE_PROCESS_DATA:
 		{
-			if (itemId == 1)
+			if (itemId == ITEM_KEY)
 			{
 				gameState.spinResult.bonusGameInfo.multiplier++;
 				valueText.SetValueText("+1");
@@ -111,45 +111,45 @@ public class HaiDaoShow : HaiDaoActionBase
 				// Clears this cell's bit in diggingStates, using the saved index because dataIdx
 				// has already moved on.
 				diggingStates &= ~(1 << _dataIdx);
-				stage = 7;
+				stage = STAGE_PLAY_VALUE_EFFECT_X;
 			}
-			else if (itemId == 2)
+			else if (itemId == ITEM_LUCK)
 			{
 				remainingTimes--;
 				SetValueText(int.Parse(gameState.spinResult.bonusGameInfo.data[_dataIdx + 1].ToString()));
 				dataIdx++;
 				diggingStates &= ~(1 << _dataIdx);
-				stage = 3;
+				stage = STAGE_PLAY_VALUE_EFFECT;
 			}
-			else if (itemId == 4)
+			else if (itemId == ITEM_X4)
 			{
 				remainingTimes--;
 				SetValueText(itemId);
 				diggingStates &= ~(1 << _dataIdx);
-				stage = 3;
+				stage = STAGE_PLAY_VALUE_EFFECT;
 			}
 			base.Fsm.Event(digEffectEvent);
 			break;
 		}
-		case 1:
+		case STAGE_SHOW_LUCKY_BOARD:
 			luckyBoard.Value.SetActive(true);
-			stage = 2;
+			stage = STAGE_PLAY_UPDATE_LUCK;
 			break;
-		case 2:
+		case STAGE_PLAY_UPDATE_LUCK:
 			SetValueText(int.Parse(gameState.spinResult.bonusGameInfo.data[_dataIdx + 1].ToString()));
 			base.Fsm.Event(valueEffectEvent);
 			diggingStates &= ~(1 << _dataIdx);
-			stage = 4;
+			stage = STAGE_PLAY_UPDATE_MONEY;
 			break;
-		case 3:
+		case STAGE_PLAY_VALUE_EFFECT:
 			base.Fsm.Event(valueEffectEvent);
-			stage = 4;
+			stage = STAGE_PLAY_UPDATE_MONEY;
 			break;
-		case 7:
+		case STAGE_PLAY_VALUE_EFFECT_X:
 			base.Fsm.Event(valueEffectEvent);
-			stage = 6;
+			stage = STAGE_PLAY_UPDATE_X;
 			break;
-		case 4:
+		case STAGE_PLAY_UPDATE_MONEY:
 			multiplierText.text = "X" + gameState.spinResult.bonusGameInfo.multiplier;
 			valueText.TweenValue(toValue);
 			gameState.userInfo.chipsBonus += digValue;
@@ -164,11 +164,11 @@ public class HaiDaoShow : HaiDaoActionBase
 			}
 			else
 			{
-				stage = 5;
+				stage = STAGE_CALL_WS;
 				base.Fsm.Event(backToInitEvent);
 			}
 			break;
-		case 6:
+		case STAGE_PLAY_UPDATE_X:
 			multiplierText.text = "X" + gameState.spinResult.bonusGameInfo.multiplier;
 			if (_remainingTimes == 0)
 			{
@@ -176,7 +176,7 @@ public class HaiDaoShow : HaiDaoActionBase
 			}
 			else
 			{
-				stage = 5;
+				stage = STAGE_CALL_WS;
 				base.Fsm.Event(backToInitEvent);
 			}
 			break;
@@ -194,16 +194,16 @@ public class HaiDaoShow : HaiDaoActionBase
 		int bet = gameState.roomInfo[gameState.roomId].bet;
 		if (bet >= 1000)
 		{
-			int num = itemId * bet / 1000;
-			toValue = num * _multiplier;
+			int value = itemId * bet / 1000;
+			toValue = value * _multiplier;
 			valueText.surfix = "K";
-			valueText.SetValue(num);
+			valueText.SetValue(value);
 		}
 		else
 		{
-			int num2 = itemId * bet;
-			toValue = num2 * _multiplier;
-			valueText.SetValue(num2);
+			int value = itemId * bet;
+			toValue = value * _multiplier;
+			valueText.SetValue(value);
 		}
 		// Computed from the full bet, so the chips added keep precision that the K display drops
 		// by integer division.
