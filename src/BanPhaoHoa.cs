@@ -63,7 +63,7 @@ public class BanPhaoHoaShow : BanPhaoHoaActionBase {
 	[RequiredField]
 	public FsmEvent updateMoneyEvent;
 
-	protected int stage = 0;
+	protected int stage = STAGE_PROCESS_DATA;
 	protected int itemId;
 	protected int toValue;
 	protected int digValue;
