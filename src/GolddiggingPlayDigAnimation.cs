@@ -16,14 +16,14 @@ public class GolddiggingPlayDigAnimation : FsmStateAction {
 		protected const int MAX_FRAMEID = 23;
 		protected UISprite animSprite;
 		protected int frameId;
-		protected float spf;
+		protected float elapsed;
 
 		public override void OnEnter ()
 		{
 				base.OnEnter ();
 
 				frameId = 0;
-				spf = 0;
+				elapsed = 0;
 				animSprite = animationSprite.Value.GetComponent<UISprite> ();
 				animationSprite.Value.SetActive (true);
 		}
@@ -35,17 +35,17 @@ public class GolddiggingPlayDigAnimation : FsmStateAction {
 				// The dig sprite advances from dig-01 to dig-23, then holds for trailingTime
 				// before hiding and finishing.
 				if (frameId < MAX_FRAMEID) {
-						spf += Time.deltaTime;
-						if (spf >= secondsPerFrame.Value) {
+						elapsed += Time.deltaTime;
+						if (elapsed >= secondsPerFrame.Value) {
 								frameId++;
 								animSprite.spriteName = "dig-" + frameId.ToString ("00");
 								// Subtracting the frame time instead of zeroing keeps leftover
 								// time, so a slow frame does not stretch the animation.
-								spf -= secondsPerFrame.Value;
+								elapsed -= secondsPerFrame.Value;
 						}
 				}
-				else if (spf < trailingTime.Value) {
-						spf += Time.deltaTime;
+				else if (elapsed < trailingTime.Value) {
+						elapsed += Time.deltaTime;
 				}
 				else {
 						animationSprite.Value.SetActive (false);
