@@ -79,16 +79,16 @@ namespace HutongGames.PlayMaker.Actions
             tfEvent.localPosition = Vector3.zero;
             // countLoad must still point at the event whose image just loaded, so CreateEvent runs
             // before the increment.
-            IDictionary eveArray = listEvents[countLoad] as IDictionary;
+            IDictionary lobbyEvent = listEvents[countLoad] as IDictionary;
 
             // code is optional; web and title must be present or the lookup fails.
-            if(eveArray.Contains("code"))
+            if(lobbyEvent.Contains("code"))
             {
-                tfEvent.Find("Label - code").GetComponent<UILabel>().text = eveArray["code"].ToString();
+                tfEvent.Find("Label - code").GetComponent<UILabel>().text = lobbyEvent["code"].ToString();
             }
             
-            tfEvent.Find("Label - url").GetComponent<UILabel>().text = eveArray["web"].ToString();
-            tfEvent.Find("Label - title").GetComponent<UILabel>().text = eveArray["title"].ToString();
+            tfEvent.Find("Label - url").GetComponent<UILabel>().text = lobbyEvent["web"].ToString();
+            tfEvent.Find("Label - title").GetComponent<UILabel>().text = lobbyEvent["title"].ToString();
             tfEvent.Find("Sprite").GetComponent<UITexture>().mainTexture = gameState.AdsTextures;
             // table len list event
             tableEvent.Reposition();
@@ -135,8 +135,8 @@ namespace HutongGames.PlayMaker.Actions
                     // Start the download
                     if (!isLocal)
                     {
-                        IDictionary eveArray = listEvents[countLoad] as IDictionary;
-                        wwwObject = new WWW(eveArray["image"].ToString());
+                        IDictionary lobbyEvent = listEvents[countLoad] as IDictionary;
+                        wwwObject = new WWW(lobbyEvent["image"].ToString());
                     }
                     else
                     {
@@ -187,8 +187,8 @@ namespace HutongGames.PlayMaker.Actions
                     countLoad++;
                     if (countLoad < countEvent)
                     {
-                        IDictionary eveArray = listEvents[countLoad] as IDictionary;
-                        wwwObject = new WWW(eveArray["image"].ToString());
+                        IDictionary lobbyEvent = listEvents[countLoad] as IDictionary;
+                        wwwObject = new WWW(lobbyEvent["image"].ToString());
                     }
                     else
                     {
