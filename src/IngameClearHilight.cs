@@ -18,7 +18,7 @@ public class IngameClearHilight : IngameHilightBase {
 						else {
 								// Pay lines and line numbers are 1-based, so both indexes subtract
 								// 1.
-								PayLine payLine = (PayLine) gameState.spinResult.payLines [hilightLine - 1];
+								PayLine payLine = gameState.spinResult.payLines [hilightLine - 1];
 								
 								hilightLines [payLine.line - 1].active = false;
 								hilightCells [payLine.line - 1].SetActive (false);

@@ -27,7 +27,7 @@ public class KillBossInitBossHP3Q : KillBossActionBase {
 		liveParrent = Owner.transform;
 		// One life icon is made for each point of maxHp.
 		for (int i = 0; i < maxHp; ++i) {
-			GameObject go = (GameObject)Object.Instantiate (livePrefab);
+			GameObject go = Object.Instantiate (livePrefab);
 			go.transform.SetParent(liveParrent);
 			go.transform.localScale = Vector3.one;
 			go.transform.localPosition = Vector3.one;
