@@ -55,9 +55,9 @@ public class IngameInitRoom3Q : IngameHilightBase {
 				trans.GetComponent<UISprite>().atlas = atlas;
 				trans.Find ("icon").GetComponent<UISprite>().atlas = atlas;
 				// Not every slot has a "bg-hilight" child, so a missing one is skipped.
-				Transform tgBg = trans.Find("bg-hilight");
-				if(tgBg != null){
-					tgBg.GetComponent<UISprite>().atlas = atlas;
+				Transform bgHilight = trans.Find("bg-hilight");
+				if(bgHilight != null){
+					bgHilight.GetComponent<UISprite>().atlas = atlas;
 				}
 			}
 		}

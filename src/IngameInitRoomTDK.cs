@@ -27,50 +27,50 @@ public class IngameInitRoomTDK : IngameHilightBase
 			hilightSlotFsms[i] = slots[i].Value.GetComponent<PlayMakerFSM>().Fsm;
 		}
 
-		int num = 0;
+		int roomIndex = 0;
 		// Rooms 4 to 10 map in turn to art sets 1,2,3,0,1,2,3; any other room falls back to set 0.
 		switch (gameState.roomId)
 		{
 		case 4:
-			num = 1;
+			roomIndex = 1;
 			break;
 		case 5:
-			num = 2;
+			roomIndex = 2;
 			break;
 		case 6:
-			num = 3;
+			roomIndex = 3;
 			break;
 		case 7:
-			num = 0;
+			roomIndex = 0;
 			break;
 		case 8:
-			num = 1;
+			roomIndex = 1;
 			break;
 		case 9:
-			num = 2;
+			roomIndex = 2;
 			break;
 		case 10:
-			num = 3;
+			roomIndex = 3;
 			break;
 		}
 		// Background texture is loaded by name from Resources, as "tdk0" to "tdk3".
-		Object texture = Resources.Load("tdk" + num);
+		Object texture = Resources.Load("tdk" + roomIndex);
 		slotsBackground.Value.GetComponent<UITexture>().mainTexture = (texture as Texture);
-		UIAtlas uIAtlas = roomAtlases[num].Value.GetComponent<UIAtlas>();
-		Transform transform = base.Owner.transform;
+		UIAtlas atlas = roomAtlases[roomIndex].Value.GetComponent<UIAtlas>();
+		Transform transParent = base.Owner.transform;
 		// Children are found by path "1".."5"/"Slot 0".."Slot 3": five reels of four slots, each
 		// needing an icon; the highlight sprite is optional.
 		for (int j = 1; j <= 5; j++)
 		{
 			for (int k = 0; k <= 3; k++)
 			{
-				Transform transform2 = transform.Find(j + "/Slot " + k);		
-				transform2.GetComponent<UISprite>().atlas = uIAtlas;
-				transform2.Find("icon").GetComponent<UISprite>().atlas = uIAtlas;
-				Transform transform3 = transform2.Find("bg-hilight");
-				if (transform3 != null)
+				Transform trans = transParent.Find(j + "/Slot " + k);		
+				trans.GetComponent<UISprite>().atlas = atlas;
+				trans.Find("icon").GetComponent<UISprite>().atlas = atlas;
+				Transform bgHilight = trans.Find("bg-hilight");
+				if (bgHilight != null)
 				{
-					transform3.GetComponent<UISprite>().atlas = uIAtlas;
+					bgHilight.GetComponent<UISprite>().atlas = atlas;
 				}
 			}
 		}
