@@ -23,23 +23,23 @@ public class MainCreateScreen : FsmStateAction
 
 		// Instantiate appends "(Clone)" to the name, so this finds a screen that was created
 		// earlier.
-		var obj = transform.Find(Fsm.EventData.StringData + "(Clone)");
-		if (obj == null)
+		var screen = transform.Find(Fsm.EventData.StringData + "(Clone)");
+		if (screen == null)
 		{
 			var go = Object.Instantiate(Resources.Load(Fsm.EventData.StringData)) as GameObject;
-			obj = go.transform;
-			obj.parent = transform;
-			obj.localPosition = Vector3.zero;
-			obj.localScale = new Vector3(1, 1, 1);
+			screen = go.transform;
+			screen.parent = transform;
+			screen.localPosition = Vector3.zero;
+			screen.localScale = new Vector3(1, 1, 1);
 			go.SetActive(true);
 		}
 		else
 		{
-			obj.gameObject.SetActive(true);
+			screen.gameObject.SetActive(true);
 		}
 		// The stack is static and shared by every instance, and it grows on each open, including
 		// reopens.
-		screenStack.Push(obj.gameObject);
+		screenStack.Push(screen.gameObject);
 
 		Finish();
 	}

@@ -15,7 +15,7 @@ public class MainInit : ActionBase
 		base.OnEnter();
 
 		// Treat returned config
-		string str;
+		string config;
 		string filePath = Path.Combine(Application.streamingAssetsPath, "config");
 		// Streaming assets sit behind a URL on some platforms, such as inside an Android package,
 		// so they must go through WWW instead of File.
@@ -24,15 +24,15 @@ public class MainInit : ActionBase
 			WWW www = new WWW(filePath);
 			// Blocks the main thread until the download completes.
 			while (!www.isDone) { }
-			str = www.text;
+			config = www.text;
 		}
 		else
 		{
-			str = File.ReadAllText(filePath);
+			config = File.ReadAllText(filePath);
 		}
 
 		// The config needs at least four comma-separated fields or the indexing below throws.
-		string[] content = str.Split(new char[] {','});
+		string[] content = config.Split(new char[] {','});
 		gameState.serviceId = content[0];
 		gameState.serviceKey = content[1];
 		gameState.cpId = content[2];
@@ -53,10 +53,10 @@ public class MainInit : ActionBase
 				var screenName = screenNames[i].Value;
 
 				var go = Object.Instantiate(Resources.Load(screenName)) as GameObject;
-				var obj = go.transform;
-				obj.parent = screenRoot;
-				obj.localPosition = Vector3.zero;
-				obj.localScale = new Vector3(1, 1, 1);
+				var screen = go.transform;
+				screen.parent = screenRoot;
+				screen.localPosition = Vector3.zero;
+				screen.localScale = new Vector3(1, 1, 1);
 			}
 		}
 		else
@@ -69,10 +69,10 @@ public class MainInit : ActionBase
 				var screenName = screenNames[i].Value;
 
 				var go = Object.Instantiate(Resources.Load(screenName)) as GameObject;
-				var obj = go.transform;
-				obj.parent = screenRoot;
-				obj.localPosition = Vector3.zero;
-				obj.localScale = new Vector3(1, 1, 1);
+				var screen = go.transform;
+				screen.parent = screenRoot;
+				screen.localPosition = Vector3.zero;
+				screen.localScale = new Vector3(1, 1, 1);
 			}
 		}
 
@@ -85,23 +85,23 @@ public class MainInit : ActionBase
 	protected string GetDeviceId()
 	{
 		// Setup
-		AndroidJavaClass jc = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject currActivity = jc.GetStatic<AndroidJavaObject>("currentActivity");
-		AndroidJavaObject cr = currActivity.Call<AndroidJavaObject>("getContentResolver"); 
+		AndroidJavaClass unityPlayer = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
+		AndroidJavaObject currActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+		AndroidJavaObject contentResolver = currActivity.Call<AndroidJavaObject>("getContentResolver"); 
 		
 		// call function
 		AndroidJavaClass secure = new AndroidJavaClass ("android.provider.Settings$Secure"); 
-		return secure.CallStatic<string>("getString", cr, "android_id");
+		return secure.CallStatic<string>("getString", contentResolver, "android_id");
 	}
 
 	protected string GetIMEI()
 	{
 		// Setup
-		AndroidJavaClass jc = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject currActivity = jc.GetStatic<AndroidJavaObject>("currentActivity");
-		AndroidJavaObject tm = currActivity.Call<AndroidJavaObject> ("getSystemService", "phone");
+		AndroidJavaClass unityPlayer = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
+		AndroidJavaObject currActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+		AndroidJavaObject telephonyManager = currActivity.Call<AndroidJavaObject> ("getSystemService", "phone");
 		
 		// call function
-		return tm.Call<string> ("getDeviceId");
+		return telephonyManager.Call<string> ("getDeviceId");
 	}
 }
