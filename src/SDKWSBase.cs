@@ -13,7 +13,7 @@ public class SDKWSBase : ActionBase
 	public static void Logout(string serviceId, string sessionId)
 	{
 		PlayerPrefs.SetString("password", string.Empty);
-		WWW wWW = new WWW("http://game.example:8998/GameService/GameService.svc/Logout/" + serviceId + "/" + sessionId);
+		new WWW("http://game.example:8998/GameService/GameService.svc/Logout/" + serviceId + "/" + sessionId);
 	}
 
 	public override void Awake()
@@ -43,23 +43,23 @@ public class SDKWSBase : ActionBase
 			}
 			else
 			{
-				object obj = JSON.JsonDecode(web.text);
-				if (obj is IDictionary)
+				object response = JSON.JsonDecode(web.text);
+				if (response is IDictionary result)
 				{
-					IDictionary dictionary = (IDictionary)(obj as IDictionary)["status"];
-					int num = int.Parse(dictionary["code"].ToString());
-					if (num < 0)
+					IDictionary status = (IDictionary)result["status"];
+					int code = int.Parse(status["code"].ToString());
+					if (code < 0)
 					{
-						ProcessErrorResult(num, dictionary["message"].ToString());
+						ProcessErrorResult(code, status["message"].ToString());
 					}
 					else
 					{
-						ProcessSuccessResult(obj as IDictionary);
+						ProcessSuccessResult(result);
 					}
 				}
 				else
 				{
-					ProcessSuccessResult(obj);
+					ProcessSuccessResult(response);
 				}
 			}
 			Finish();
