@@ -30,8 +30,8 @@ public class SDKWSChargeCard : SDKWSBase
 
 	public override void OnEnter()
 	{
-		string value = serialInput.Value.GetComponent<UIInput>().value.Trim();
-		if (value.Equals(string.Empty))
+		string serial = serialInput.Value.GetComponent<UIInput>().value.Trim();
+		if (serial.Equals(string.Empty))
 		{
 			errorLabel.Value.GetComponent<UILabel>().text = "Bạn chưa nhập số serial của thẻ";
 			errorLabel.Value.GetComponent<UILabel>().color = errorColor.Value;
@@ -44,8 +44,8 @@ public class SDKWSChargeCard : SDKWSBase
 		}
 		else
 		{
-			string value2 = pinInput.Value.GetComponent<UIInput>().value.Trim();
-			if (value2.Equals(string.Empty))
+			string pin = pinInput.Value.GetComponent<UIInput>().value.Trim();
+			if (pin.Equals(string.Empty))
 			{
 				errorLabel.Value.GetComponent<UILabel>().text = "Bạn chưa nhập mật mã của thẻ";
 				errorLabel.Value.GetComponent<UILabel>().color = errorColor.Value;
@@ -59,7 +59,7 @@ public class SDKWSChargeCard : SDKWSBase
 			else
 			{
 				errorLabel.Value.SetActive(false);
-				service = "CardCharging/" + gameState.serviceId + "/" + gameState.userInfo.token + "/" + selectedCard.Value + "/" + value2 + "/" + value + "/0";
+				service = "CardCharging/" + gameState.serviceId + "/" + gameState.userInfo.token + "/" + selectedCard.Value + "/" + pin + "/" + serial + "/0";
 				base.OnEnter();
 			}
 		}
@@ -97,27 +97,27 @@ public class SDKWSChargeCard : SDKWSBase
 
 	protected override void ProcessSuccessResult(IDictionary result)
 	{
-		int num = int.Parse(result["value"].ToString());
-		long num2 = gameState.userInfo.chips + long.Parse(result["coin"].ToString()) * 1000;
+		int cardValue = int.Parse(result["value"].ToString());
+		long newChips = gameState.userInfo.chips + long.Parse(result["coin"].ToString()) * 1000;
 		switch (selectedCard.Value)
 		{
 		case "vinaphone":
-			DeltaDNAManager.PlayerCharge(DeltaDNAManager.ChargeType.VINA, num, int.Parse(result["coin"].ToString()) * 1000, num2);
+			DeltaDNAManager.PlayerCharge(DeltaDNAManager.ChargeType.VINA, cardValue, int.Parse(result["coin"].ToString()) * 1000, newChips);
 			break;
 		case "mobifone":
-			DeltaDNAManager.PlayerCharge(DeltaDNAManager.ChargeType.MOBI, num, int.Parse(result["coin"].ToString()) * 1000, num2);
+			DeltaDNAManager.PlayerCharge(DeltaDNAManager.ChargeType.MOBI, cardValue, int.Parse(result["coin"].ToString()) * 1000, newChips);
 			break;
 		case "viettel":
-			DeltaDNAManager.PlayerCharge(DeltaDNAManager.ChargeType.VT, num, int.Parse(result["coin"].ToString()) * 1000, num2);
+			DeltaDNAManager.PlayerCharge(DeltaDNAManager.ChargeType.VT, cardValue, int.Parse(result["coin"].ToString()) * 1000, newChips);
 			break;
 		case "vcoin":
-			DeltaDNAManager.PlayerCharge(DeltaDNAManager.ChargeType.VCOIN, num, int.Parse(result["coin"].ToString()) * 1000, num2);
+			DeltaDNAManager.PlayerCharge(DeltaDNAManager.ChargeType.VCOIN, cardValue, int.Parse(result["coin"].ToString()) * 1000, newChips);
 			break;
 		case "gate":
-			DeltaDNAManager.PlayerCharge(DeltaDNAManager.ChargeType.GATE, num, int.Parse(result["coin"].ToString()) * 1000, num2);
+			DeltaDNAManager.PlayerCharge(DeltaDNAManager.ChargeType.GATE, cardValue, int.Parse(result["coin"].ToString()) * 1000, newChips);
 			break;
 		case "bit":
-			DeltaDNAManager.PlayerCharge(DeltaDNAManager.ChargeType.BIT, num, int.Parse(result["coin"].ToString()) * 1000, num2);
+			DeltaDNAManager.PlayerCharge(DeltaDNAManager.ChargeType.BIT, cardValue, int.Parse(result["coin"].ToString()) * 1000, newChips);
 			break;
 		}
 		errorLabel.Value.GetComponent<UILabel>().text = "Bạn đã nạp thẻ thành công!";
