@@ -49,21 +49,21 @@ public class SDKWSAwardRequestSendStar : SDKWSBase
 	{
 		try
 		{
-			string text = CheckAndGetInput(accountInput, "Bạn chưa nhập tài khoản người nhận");
-			string text2 = CheckAndGetInput(numberInput, "Bạn chưa nhập số sao chuyển");
-			string text3 = CheckAndGetInput(passwordInput, "Bạn chưa nhập mật khẩu giao dịch");
-			string text4 = CheckAndGetInput(descriptionInput, "Bạn chưa nhập nội dung chuyển");
+			string account = CheckAndGetInput(accountInput, "Bạn chưa nhập tài khoản người nhận");
+			string amount = CheckAndGetInput(numberInput, "Bạn chưa nhập số sao chuyển");
+			string password = CheckAndGetInput(passwordInput, "Bạn chưa nhập mật khẩu giao dịch");
+			string description = CheckAndGetInput(descriptionInput, "Bạn chưa nhập nội dung chuyển");
 			errorLabel.Value.SetActive(false);
 			service = "PrepareTransferStar";
-			WWWForm wWWForm = new WWWForm();
-			wWWForm.AddField("sessionId", gameState.userInfo.token);
-			wWWForm.AddField("toUser", text);
-			wWWForm.AddField("password2", text3);
-			wWWForm.AddField("amount", text2);
-			web = new WWW(ws + service, wWWForm);
-			accountLabel.text = text;
-			realStar.text = GameState.FormatLong(long.Parse(text2));
-			descriptionLabel.text = text4;
+			WWWForm form = new WWWForm();
+			form.AddField("sessionId", gameState.userInfo.token);
+			form.AddField("toUser", account);
+			form.AddField("password2", password);
+			form.AddField("amount", amount);
+			web = new WWW(ws + service, form);
+			accountLabel.text = account;
+			realStar.text = GameState.FormatLong(long.Parse(amount));
+			descriptionLabel.text = description;
 		}
 		catch
 		{

@@ -45,20 +45,20 @@ public class SDKWSAwardRequestSendStar2 : SDKWSBase
 	{
 		try
 		{
-			string text = CheckAndGetInput(accountInput, "Bạn chưa nhập tài khoản người nhận");
-			string text2 = CheckAndGetInput(numberInput, "Bạn chưa nhập số sao chuyển");
-			string text3 = CheckAndGetInput(descriptionInput, "Bạn chưa nhập nội dung chuyển");
+			string account = CheckAndGetInput(accountInput, "Bạn chưa nhập tài khoản người nhận");
+			string amount = CheckAndGetInput(numberInput, "Bạn chưa nhập số sao chuyển");
+			string description = CheckAndGetInput(descriptionInput, "Bạn chưa nhập nội dung chuyển");
 			errorLabel.Value.SetActive(false);
 			service = "PrepareTransferStar2";
-			WWWForm wWWForm = new WWWForm();
-			wWWForm.AddField("sessionId", gameState.userInfo.token);
-			wWWForm.AddField("serviceId", gameState.serviceId);
-			wWWForm.AddField("toUser", text);
-			wWWForm.AddField("amount", text2);
-			web = new WWW(ws + service, wWWForm);
-			accountLabel.text = text;
-			realStar.text = GameState.FormatLong(long.Parse(text2));
-			descriptionLabel.text = text3;
+			WWWForm form = new WWWForm();
+			form.AddField("sessionId", gameState.userInfo.token);
+			form.AddField("serviceId", gameState.serviceId);
+			form.AddField("toUser", account);
+			form.AddField("amount", amount);
+			web = new WWW(ws + service, form);
+			accountLabel.text = account;
+			realStar.text = GameState.FormatLong(long.Parse(amount));
+			descriptionLabel.text = description;
 		}
 		catch
 		{

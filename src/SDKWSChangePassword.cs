@@ -29,10 +29,10 @@ public class SDKWSChangePassword : SDKWSBase
 	{
 		try
 		{
-			string text = CheckAndGetInput(oldPasswordInput, "Bạn chưa nhập mật khẩu cũ").Trim();
-			string text2 = CheckAndGetInput(newPasswordInput, "Bạn chưa nhập mật khẩu mới");
-			string text3 = CheckAndGetInput(reNewPasswordInput, "Bạn chưa xác nhận mật khẩu mới");
-			if (!text2.Equals(text3))
+			string oldPassword = CheckAndGetInput(oldPasswordInput, "Bạn chưa nhập mật khẩu cũ").Trim();
+			string newPassword = CheckAndGetInput(newPasswordInput, "Bạn chưa nhập mật khẩu mới");
+			string retypedPassword = CheckAndGetInput(reNewPasswordInput, "Bạn chưa xác nhận mật khẩu mới");
+			if (!newPassword.Equals(retypedPassword))
 			{
 				errorLabel.Value.GetComponent<UILabel>().text = "Mật khẩu xác nhận không đúng";
 				errorLabel.Value.SetActive(true);
@@ -45,12 +45,12 @@ public class SDKWSChangePassword : SDKWSBase
 			}
 			errorLabel.Value.SetActive(false);
 			service = "ChangeLoginPassword";
-			WWWForm wWWForm = new WWWForm();
-			wWWForm.AddField("sessionId", gameState.userInfo.token);
-			wWWForm.AddField("serviceId", gameState.serviceId);
-			wWWForm.AddField("oldPassword", text);
-			wWWForm.AddField("newPassword", text2);
-			web = new WWW(ws + service, wWWForm);
+			WWWForm form = new WWWForm();
+			form.AddField("sessionId", gameState.userInfo.token);
+			form.AddField("serviceId", gameState.serviceId);
+			form.AddField("oldPassword", oldPassword);
+			form.AddField("newPassword", newPassword);
+			web = new WWW(ws + service, form);
 		}
 		catch
 		{

@@ -39,20 +39,20 @@ public class SDKWSConfirmSendStar : SDKWSBase
 	{
 		try
 		{
-			string text = CheckAndGetInput(accountInput, "Bạn chưa nhập tài khoản người nhận");
-			string text2 = CheckAndGetInput(numberInput, "Bạn chưa nhập số sao chuyển");
-			string text3 = CheckAndGetInput(passwordInput, "Bạn chưa nhập mật khẩu giao dịch");
-			string text4 = CheckAndGetInput(descriptionInput, "Bạn chưa nhập nội dung chuyển");
-			amountSend = int.Parse(text2);
+			string account = CheckAndGetInput(accountInput, "Bạn chưa nhập tài khoản người nhận");
+			string amount = CheckAndGetInput(numberInput, "Bạn chưa nhập số sao chuyển");
+			string password = CheckAndGetInput(passwordInput, "Bạn chưa nhập mật khẩu giao dịch");
+			string description = CheckAndGetInput(descriptionInput, "Bạn chưa nhập nội dung chuyển");
+			amountSend = int.Parse(amount);
 			errorLabel.Value.SetActive(false);
 			service = "TransferStar";
-			WWWForm wWWForm = new WWWForm();
-			wWWForm.AddField("sessionId", gameState.userInfo.token);
-			wWWForm.AddField("toUser", text);
-			wWWForm.AddField("password2", text3);
-			wWWForm.AddField("amount", text2);
-			wWWForm.AddField("note", text4);
-			web = new WWW(ws + service, wWWForm);
+			WWWForm form = new WWWForm();
+			form.AddField("sessionId", gameState.userInfo.token);
+			form.AddField("toUser", account);
+			form.AddField("password2", password);
+			form.AddField("amount", amount);
+			form.AddField("note", description);
+			web = new WWW(ws + service, form);
 		}
 		catch
 		{
@@ -94,9 +94,9 @@ public class SDKWSConfirmSendStar : SDKWSBase
 	{
 		errorLabel.Value.SetActive(false);
 		long chips = gameState.userInfo.chips;
-		long num = chips - amountSend;
-		string text = result["toUserId"].ToString();
-		DeltaDNAManager.PlayerTrade(amountSend, num, text);
+		long chipsLeft = chips - amountSend;
+		string toUserId = result["toUserId"].ToString();
+		DeltaDNAManager.PlayerTrade(amountSend, chipsLeft, toUserId);
 		SDKMessageBox.ShowNotification("Chuyển sao thành công.", callbackFsm.Value.GetComponent<PlayMakerFSM>().Fsm);
 		base.Fsm.Event(successEvent);
 	}

@@ -39,21 +39,21 @@ public class SDKWSConfirmSendStar2 : SDKWSBase
 	{
 		try
 		{
-			string text = CheckAndGetInput(otpInput, "Bạn chưa nhập mã xác thực").Trim();
-			string text2 = CheckAndGetInput(accountInput, "Bạn chưa nhập tài khoản người nhận");
-			string text3 = CheckAndGetInput(numberInput, "Bạn chưa nhập số sao chuyển");
-			string text4 = CheckAndGetInput(descriptionInput, "Bạn chưa nhập nội dung chuyển");
-			amountSend = int.Parse(text3);
+			string otp = CheckAndGetInput(otpInput, "Bạn chưa nhập mã xác thực").Trim();
+			string account = CheckAndGetInput(accountInput, "Bạn chưa nhập tài khoản người nhận");
+			string amount = CheckAndGetInput(numberInput, "Bạn chưa nhập số sao chuyển");
+			string description = CheckAndGetInput(descriptionInput, "Bạn chưa nhập nội dung chuyển");
+			amountSend = int.Parse(amount);
 			errorLabel.Value.SetActive(false);
 			service = "TransferStar2";
-			WWWForm wWWForm = new WWWForm();
-			wWWForm.AddField("sessionId", gameState.userInfo.token);
-			wWWForm.AddField("serviceId", gameState.serviceId);
-			wWWForm.AddField("toUser", text2);
-			wWWForm.AddField("amount", text3);
-			wWWForm.AddField("note", text4);
-			wWWForm.AddField("otpCode", text);
-			web = new WWW(ws + service, wWWForm);
+			WWWForm form = new WWWForm();
+			form.AddField("sessionId", gameState.userInfo.token);
+			form.AddField("serviceId", gameState.serviceId);
+			form.AddField("toUser", account);
+			form.AddField("amount", amount);
+			form.AddField("note", description);
+			form.AddField("otpCode", otp);
+			web = new WWW(ws + service, form);
 		}
 		catch
 		{
@@ -95,9 +95,9 @@ public class SDKWSConfirmSendStar2 : SDKWSBase
 	{
 		errorLabel.Value.SetActive(false);
 		long chips = gameState.userInfo.chips;
-		long num = chips - amountSend;
-		string text = result["toUserId"].ToString();
-		DeltaDNAManager.PlayerTrade(amountSend, num, text);
+		long chipsLeft = chips - amountSend;
+		string toUserId = result["toUserId"].ToString();
+		DeltaDNAManager.PlayerTrade(amountSend, chipsLeft, toUserId);
 		SDKMessageBox.ShowNotification("Chuyển sao thành công.", callbackFsm.Value.GetComponent<PlayMakerFSM>().Fsm);
 		base.Fsm.Event(successEvent);
 	}
