@@ -109,8 +109,8 @@ public class SDKWSAwardRequestBank : SDKWSBase
         string message = "Yêu cầu #{0} đổi thưởng qua ngân hàng:\r\nMức đổi thưởng: {1} VNĐ\r\nSao đổi thưởng: {2} SAO\r\n\r\nChúng tôi sẽ duyệt và trả lời yêu cầu đổi thưởng của bạn trong thời gian sớm nhất!";
         message = string.Format(message, result["requestId"].ToString(), GameState.FormatLong(System.Int64.Parse(result["money"].ToString())),
             GameState.FormatLong(System.Int64.Parse(result["deposit"].ToString())));
-        long vil = gameState.userInfo.chips - System.Int64.Parse(result["deposit"].ToString());
-        DeltaDNAManager.PlayerSell(DeltaDNAManager.ChargeType.BANK, Int32.Parse(result["deposit"].ToString()), Int32.Parse(result["money"].ToString()), vil);
+        long chipsLeft = gameState.userInfo.chips - System.Int64.Parse(result["deposit"].ToString());
+        DeltaDNAManager.PlayerSell(DeltaDNAManager.ChargeType.BANK, Int32.Parse(result["deposit"].ToString()), Int32.Parse(result["money"].ToString()), chipsLeft);
         SDKMessageBox.ShowNotification(message, this.Owner.GetComponent<PlayMakerFSM>().Fsm);
     }
     #endregion

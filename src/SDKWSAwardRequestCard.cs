@@ -77,25 +77,25 @@ public class SDKWSAwardRequestCard : SDKWSBase
         message = string.Format(message, result["requestId"].ToString(), result["provider"].ToString(),
             GameState.FormatLong(System.Int64.Parse(result["money"].ToString())),
             GameState.FormatLong(System.Int64.Parse(result["deposit"].ToString())));
-		long vil = gameState.userInfo.chips - System.Int64.Parse (result ["deposit"].ToString ());
+		long chipsLeft = gameState.userInfo.chips - System.Int64.Parse (result ["deposit"].ToString ());
 		switch (provider) {
 		case "vinaphone":
-			DeltaDNAManager.PlayerSell (DeltaDNAManager.ChargeType.VINA, Int32.Parse (result ["deposit"].ToString ()), Int32.Parse (result ["money"].ToString ()), vil);
+			DeltaDNAManager.PlayerSell (DeltaDNAManager.ChargeType.VINA, Int32.Parse (result ["deposit"].ToString ()), Int32.Parse (result ["money"].ToString ()), chipsLeft);
 			break;
 		case "mobifone":
-			DeltaDNAManager.PlayerSell (DeltaDNAManager.ChargeType.MOBI, Int32.Parse (result ["deposit"].ToString ()), Int32.Parse (result ["money"].ToString ()), vil);
+			DeltaDNAManager.PlayerSell (DeltaDNAManager.ChargeType.MOBI, Int32.Parse (result ["deposit"].ToString ()), Int32.Parse (result ["money"].ToString ()), chipsLeft);
 			break;
 		case "viettel":
-			DeltaDNAManager.PlayerSell (DeltaDNAManager.ChargeType.VT, Int32.Parse (result ["deposit"].ToString ()), Int32.Parse (result ["money"].ToString ()), vil);
+			DeltaDNAManager.PlayerSell (DeltaDNAManager.ChargeType.VT, Int32.Parse (result ["deposit"].ToString ()), Int32.Parse (result ["money"].ToString ()), chipsLeft);
 			break;
 		case "vcoin":
-			DeltaDNAManager.PlayerSell (DeltaDNAManager.ChargeType.VCOIN, Int32.Parse (result ["deposit"].ToString ()), Int32.Parse (result ["money"].ToString ()), vil);
+			DeltaDNAManager.PlayerSell (DeltaDNAManager.ChargeType.VCOIN, Int32.Parse (result ["deposit"].ToString ()), Int32.Parse (result ["money"].ToString ()), chipsLeft);
 			break;
 		case "gate":
-			DeltaDNAManager.PlayerSell (DeltaDNAManager.ChargeType.GATE, Int32.Parse (result ["deposit"].ToString ()), Int32.Parse (result ["money"].ToString ()), vil);
+			DeltaDNAManager.PlayerSell (DeltaDNAManager.ChargeType.GATE, Int32.Parse (result ["deposit"].ToString ()), Int32.Parse (result ["money"].ToString ()), chipsLeft);
 			break;
 		case "bit":
-			DeltaDNAManager.PlayerSell (DeltaDNAManager.ChargeType.BIT, Int32.Parse (result ["deposit"].ToString ()), Int32.Parse (result ["money"].ToString ()), vil);
+			DeltaDNAManager.PlayerSell (DeltaDNAManager.ChargeType.BIT, Int32.Parse (result ["deposit"].ToString ()), Int32.Parse (result ["money"].ToString ()), chipsLeft);
 			break;
 		}
         SDKMessageBox.ShowNotification(message, this.Owner.GetComponent<PlayMakerFSM>().Fsm);
