@@ -54,9 +54,9 @@ public class SDKAwardResetBankScreen : FsmStateAction
 			{
 				// Takes the normal color from a neighbour: the previous button, or the next one
 				// for index 0. This needs at least two buttons.
-				int firstButton = (i > 0 ? (i-1) : (i+1));
+				int neighbour = (i > 0 ? (i-1) : (i+1));
 
-				button.defaultColor = levelButtons[firstButton].Value.GetComponent<UIButton>().defaultColor;
+				button.defaultColor = levelButtons[neighbour].Value.GetComponent<UIButton>().defaultColor;
 				button.UpdateColor(button.isEnabled);
 
 				break;

@@ -37,9 +37,9 @@ public class SDKAwardResetCardScreen : FsmStateAction
 			UIButton button = buttons[i].Value.GetComponent<UIButton>();
 			if ( button.pressed == button.defaultColor)
 			{
-				int firstButton = (i > 0 ? (i-1) : (i+1));
+				int neighbour = (i > 0 ? (i-1) : (i+1));
 
-				button.defaultColor = buttons[firstButton].Value.GetComponent<UIButton>().defaultColor;
+				button.defaultColor = buttons[neighbour].Value.GetComponent<UIButton>().defaultColor;
 				button.UpdateColor(button.isEnabled);
 
 				break;
