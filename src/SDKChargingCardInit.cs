@@ -17,10 +17,10 @@ public class SDKChargingCardInit : FsmStateAction
         chargingScreen.Value.SetActive(false);
         rateScreen.Value.SetActive(false);
 
-        string[] desn = PlayerPrefs.GetString("cardCRates").Split(',');
-        for (int i = 0; i < desn.Length; ++i)
+        string[] rates = PlayerPrefs.GetString("cardCRates").Split(',');
+        for (int i = 0; i < rates.Length; ++i)
         {
-            if (desn[i].Equals(string.Empty))
+            if (rates[i].Equals(string.Empty))
             {
                 if (rateLabels[i].Value != null)
                     rateLabels[i].Value.SetActive(false);
@@ -30,7 +30,7 @@ public class SDKChargingCardInit : FsmStateAction
                 if (rateLabels[i].Value != null)
                 {
                     rateLabels[i].Value.SetActive(true);
-                    rateLabels[i].Value.GetComponent<UILabel>().text = desn[i];
+                    rateLabels[i].Value.GetComponent<UILabel>().text = rates[i];
                 }
             }
         }

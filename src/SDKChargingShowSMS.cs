@@ -16,7 +16,7 @@ public class SDKChargingShowSMS : ActionBase
     {
         base.OnEnter();
 
-        string appId = "9029"; 
+        string smsNumber = "9029"; 
 
         System.Collections.IDictionary syntax = Procurios.Public.JSON.JsonDecode(PlayerPrefs.GetString("smsCSyntax")) as System.Collections.IDictionary;
         int chargeValue = valueCharge.Value;
@@ -24,13 +24,13 @@ public class SDKChargingShowSMS : ActionBase
         switch (simOperator.Value)
         {
             case "mobifone":
-                MessagingKit.ShowSMSComposer(appId, string.Format(syntax["mobifone"].ToString(), chargeValue / 1000, gameState.userInfo.accountName.ToLower()));
+                MessagingKit.ShowSMSComposer(smsNumber, string.Format(syntax["mobifone"].ToString(), chargeValue / 1000, gameState.userInfo.accountName.ToLower()));
                 break;
             case "vinaphone":
-                MessagingKit.ShowSMSComposer(appId, string.Format(syntax["vinaphone"].ToString(), chargeValue / 1000, gameState.userInfo.accountName.ToLower()));
+                MessagingKit.ShowSMSComposer(smsNumber, string.Format(syntax["vinaphone"].ToString(), chargeValue / 1000, gameState.userInfo.accountName.ToLower()));
                 break;
             case "viettel":
-                MessagingKit.ShowSMSComposer(appId, string.Format(syntax["viettel"].ToString(), chargeValue, gameState.userInfo.accountName.ToLower()));
+                MessagingKit.ShowSMSComposer(smsNumber, string.Format(syntax["viettel"].ToString(), chargeValue, gameState.userInfo.accountName.ToLower()));
                 break;
         }
     }
