@@ -10,7 +10,7 @@ public class SDKMessageBox : MessageBoxBase
     public static void ShowNotification(string message, HutongGames.PlayMaker.Fsm callback)
     {
         messageContent = message;
-        buttons = 1; //OK button only
+        buttons = BUTTON_ACCEPT; //OK button only
         callbackFsm = callback;
         PlayMakerFSM.BroadcastEvent("SDK-MESSAGEBOX / Show");
     }
@@ -18,7 +18,7 @@ public class SDKMessageBox : MessageBoxBase
     public static void ShowConfirmation(string message, HutongGames.PlayMaker.Fsm callback)
     {
         messageContent = message;
-        buttons = 2; //OK + Cancel buttons
+        buttons = BUTTON_ACCEPT_DECLINE; //OK + Cancel buttons
         callbackFsm = callback;
         PlayMakerFSM.BroadcastEvent("SDK-MESSAGEBOX / Show");
     }
