@@ -37,9 +37,9 @@ public class SDKWSForgotPassVerify : SDKWSBase
 		try
 		{
 			otp = CheckAndGetInput(otpInput, "Bạn chưa nhập mã xác thực").Trim();
-			string text = CheckAndGetInput(passwordInput, "Bạn chưa nhập mật khẩu đăng nhập");
-			string text2 = CheckAndGetInput(retypedPasswordInput, "Bạn chưa xác nhận mật khẩu đăng nhập");
-			if (!text.Equals(text2))
+			string password = CheckAndGetInput(passwordInput, "Bạn chưa nhập mật khẩu đăng nhập");
+			string retypedPassword = CheckAndGetInput(retypedPasswordInput, "Bạn chưa xác nhận mật khẩu đăng nhập");
+			if (!password.Equals(retypedPassword))
 			{
 				errorLabel.Value.GetComponent<UILabel>().text = "Mật khẩu xác nhận không đúng";
 				errorLabel.Value.SetActive(true);
@@ -52,11 +52,11 @@ public class SDKWSForgotPassVerify : SDKWSBase
 			}
 			errorLabel.Value.SetActive(false);
 			service = "ConfirmAndRecoverPassword2";
-			WWWForm wWWForm = new WWWForm();
-			wWWForm.AddField("accountName", gameState.userInfo.accountName);
-			wWWForm.AddField("password", text);
-			wWWForm.AddField("otpCode", otp);
-			web = new WWW(ws + service, wWWForm);
+			WWWForm form = new WWWForm();
+			form.AddField("accountName", gameState.userInfo.accountName);
+			form.AddField("password", password);
+			form.AddField("otpCode", otp);
+			web = new WWW(ws + service, form);
 		}
 		catch
 		{
