@@ -33,16 +33,16 @@ public class TXWSPlayHistory : TXWSBase
 
         ArrayList listItem = new ArrayList();
         // Each entry becomes one history row; the order is kept as the server sends it.
-        foreach (object obj in list)
+        foreach (object entry in list)
         {
-            IDictionary item = obj as IDictionary;
+            IDictionary item = entry as IDictionary;
 
-            int tai1 = Int32.Parse(item["dice1"].ToString());
-            int tai2 = Int32.Parse(item["dice2"].ToString());
-            int tai3 = Int32.Parse(item["dice3"].ToString());
+            int dice1 = Int32.Parse(item["dice1"].ToString());
+            int dice2 = Int32.Parse(item["dice2"].ToString());
+            int dice3 = Int32.Parse(item["dice3"].ToString());
 
             // The total is computed on the client from the three dice, not read from the server.
-            int tong = tai1 + tai2 + tai3;
+            int total = dice1 + dice2 + dice3;
 
             PlayHistoryItem litem = new PlayHistoryItem()
             {
@@ -51,9 +51,9 @@ public class TXWSPlayHistory : TXWSBase
                 Bet = (Boolean.Parse(item["tai"].ToString()) ? "TÀI" : "XỈU"),
                 StarBet = GameState.FormatLong(Int32.Parse(item["bet"].ToString())),
                 Refund = GameState.FormatLong(Int32.Parse(item["refund"].ToString())),
-                Result = tong + " (" + tai1.ToString() + "-" + tai2.ToString() + "-" + tai3.ToString() + ")",
+                Result = total + " (" + dice1.ToString() + "-" + dice2.ToString() + "-" + dice3.ToString() + ")",
                 Win = GameState.FormatLong(Int32.Parse(item["win"].ToString())),
-                TotalDice = tong
+                TotalDice = total
             };
 
             listItem.Add(litem);
