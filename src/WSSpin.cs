@@ -178,10 +178,10 @@ public class WSSpin : WSBase
     }
     // Flattens the reels row by row: index is row*5+reel, so 0..4 is the top row and 10..14 the
     // bottom one.
-    ArrayList tmp = new ArrayList();
+    ArrayList cells = new ArrayList();
     for (int i = 0; i < 3; i++)
       for (int j = 0; j < 5; j++)
-        tmp.Add(((ArrayList)gameState.spinResult.slots[j])[i]);
+        cells.Add(((ArrayList)gameState.spinResult.slots[j])[i]);
     if (gameState.spinResult.payLines != null)
     {
       foreach (PayLine line in gameState.spinResult.payLines)
@@ -191,7 +191,7 @@ public class WSSpin : WSBase
         {
           // The first matched cell picks the symbol; room 11 knows symbols 1 to 12 and the others
           // 1 to 7, any other symbol leaves -1.
-          switch (tmp[(int.Parse(line.matched[0].ToString()))].ToString())
+          switch (cells[(int.Parse(line.matched[0].ToString()))].ToString())
           {
             case "1":
               indexSlot = 1;
@@ -233,7 +233,7 @@ public class WSSpin : WSBase
         }
         else
         {
-          switch (tmp[(int.Parse(line.matched[0].ToString()))].ToString())
+          switch (cells[(int.Parse(line.matched[0].ToString()))].ToString())
           {
             case "1":
               indexSlot = 1;
@@ -327,10 +327,10 @@ public class WSSpin : WSBase
         {
           // The first true flag wins and its index becomes idJackpot; an empty list leaves
           // isWinJackpot as it was.
-          ArrayList jackpot = (ArrayList)data["isWinJackpots"];
-          for (int i = 0; i < jackpot.Count; i++)
+          ArrayList winFlags = (ArrayList)data["isWinJackpots"];
+          for (int i = 0; i < winFlags.Count; i++)
           {
-            bool value = (bool)jackpot[i];
+            bool value = (bool)winFlags[i];
             if (value == true)
             {
               gameState.spinResult.isWinJackpot = true;
@@ -347,19 +347,19 @@ public class WSSpin : WSBase
           ArrayList jackpots = (ArrayList)result["jackpots"];
           for (var i = 0; i < jackpots.Count; i++)
           {
-            IDictionary jackpotArr = (IDictionary)jackpots[i];
+            IDictionary jackpotEntry = (IDictionary)jackpots[i];
             // Jackpot ids 301 to 303 fill the current room and the next two, so roomInfo needs two
             // entries past roomId.
-            switch (int.Parse(jackpotArr["id"].ToString()))
+            switch (int.Parse(jackpotEntry["id"].ToString()))
             {
               case 301:
-                gameState.roomInfo[gameState.roomId].jackpot = int.Parse(jackpotArr["value"].ToString());
+                gameState.roomInfo[gameState.roomId].jackpot = int.Parse(jackpotEntry["value"].ToString());
                 break;
               case 302:
-                gameState.roomInfo[gameState.roomId + 1].jackpot = int.Parse(jackpotArr["value"].ToString());
+                gameState.roomInfo[gameState.roomId + 1].jackpot = int.Parse(jackpotEntry["value"].ToString());
                 break;
               case 303:
-                gameState.roomInfo[gameState.roomId + 2].jackpot = int.Parse(jackpotArr["value"].ToString());
+                gameState.roomInfo[gameState.roomId + 2].jackpot = int.Parse(jackpotEntry["value"].ToString());
                 break;
             }
           }
