@@ -64,9 +64,9 @@ public class WSDoubleDownPlayTDK : WSBase
 			gameState.roundDoubleDown = Round.Value;
 
 			//random win or lose
-			int x = Random.Range (0, 100);
+			int roll = Random.Range (0, 100);
 
-			if (x < 70) {
+			if (roll < 70) {
 					WinChip.Value = (gameState.lastWinChip * 2).ToString ();
 					gameState.lastWinChip = long.Parse (WinChip.Value);
 					gameState.userInfo.chips += gameState.lastWinChip;
