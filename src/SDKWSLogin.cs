@@ -39,11 +39,11 @@ public class SDKWSLogin : SDKWSBase
 		}
 		errorLabel.Value.SetActive(false);
 		service = "Login";
-		WWWForm wWWForm = new WWWForm();
-		wWWForm.AddField("serviceId", gameState.serviceId);
-		wWWForm.AddField("accountName", accountName);
-		wWWForm.AddField("password", password);
-		web = new WWW(ws + service, wWWForm);
+		WWWForm form = new WWWForm();
+		form.AddField("serviceId", gameState.serviceId);
+		form.AddField("accountName", accountName);
+		form.AddField("password", password);
+		web = new WWW(ws + service, form);
 	}
 
 	protected void ShowError(string message)
