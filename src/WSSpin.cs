@@ -22,10 +22,6 @@ public class WSSpin : WSBase
 
     private float timer;
 
-    private static Dictionary<String, int> me;
-
-    private static Dictionary<String, int> mf;
-
     public override void OnEnter()
   {
         timer = 0.0f;
