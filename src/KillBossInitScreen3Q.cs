@@ -51,19 +51,19 @@ public class KillBossInitScreen3Q : KillBossActionBase {
       // gets one of the four sprites.
       switch (UnityEngine.Random.Range(1, 5)) {
         case 1: {
-            o.spriteName = "1";
+            o.spriteName = SpriteShield;
             break;
           }
         case 2: {
-            o.spriteName = "2";
+            o.spriteName = SpriteSpear;
             break;
           }
         case 3: {
-            o.spriteName = "3";
+            o.spriteName = SpriteArrow;
             break;
           }
         case 4: {
-            o.spriteName = "4";
+            o.spriteName = SpriteSword;
             break;
           }
       }

@@ -13,7 +13,7 @@ public class SDKWSBase : ActionBase
 	public static void Logout(string serviceId, string sessionId)
 	{
 		PlayerPrefs.SetString("password", string.Empty);
-		new WWW("http://game.example:8998/GameService/GameService.svc/Logout/" + serviceId + "/" + sessionId);
+		new WWW(ws + "Logout/" + serviceId + "/" + sessionId);
 	}
 
 	public override void Awake()
