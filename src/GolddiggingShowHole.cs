@@ -143,7 +143,7 @@ public class GolddiggingShowHole : GolddiggingActionBase {
 						
 						Fsm.Event(valueEffectEvent);
 
-						diggingStates &= ~(1<<_dataIdx); // unset bit at digIdx position
+						diggingStates &= ~(1<<_dataIdx); // unset bit at _dataIdx position
 						stage = STAGE_PLAY_UPDATE_MONEY;
 						break;
 				

@@ -146,7 +146,7 @@ namespace HutongGames.PlayMaker.Actions
         if (progress.Value.Equals(1f))
         {
           gameState.AdsTextures = wwwObject.texture;
-          storeTexture.Value = gameState.AdsTextures; ;
+          storeTexture.Value = gameState.AdsTextures;
           errorString.Value = wwwObject.error;
           PlayerPrefs.SetInt("haveEvent", 1);
           Fsm.Event(isDone);
