@@ -165,12 +165,12 @@ public class AccountTests
 		Harness.Get<UILabel>("Set/Inbox/New");
 		Harness.Get<UISprite>("Set/Sound");
 		var init = new SettingsInitScreen { accountName = Harness.With<UILabel>("Set/Account"), login = Harness.With<UILabel>("Set/Login"),
-			transferHistory = L("Transfer"), exchangeCoin = L("Exchange"), tradeHistory = L("Trade"), inbox = L("Inbox"), inboxIndicator = Harness.Obj("Set/Inbox/New"),
-			sellCoin = L("Sell"), soundIcon = Harness.Obj("Set/Sound"), chat = Harness.Obj("Set/Chat") };
+			transferHistory = SetLabel("Transfer"), exchangeCoin = SetLabel("Exchange"), tradeHistory = SetLabel("Trade"), inbox = SetLabel("Inbox"), inboxIndicator = Harness.Obj("Set/Inbox/New"),
+			sellCoin = SetLabel("Sell"), soundIcon = Harness.Obj("Set/Sound"), chat = Harness.Obj("Set/Chat") };
 		Assert.Equal("FINISHED", Harness.Run(Harness.Obj("Set"), init));
 	}
 
-	static GameObject L(string button)
+	static GameObject SetLabel(string button)
 	{
 		return Harness.With<UILabel>("Set/" + button);
 	}

@@ -33,25 +33,25 @@ public class LobbyTests
 		Harness.Get<UILabelIncrement>("Chips");
 		Harness.Get<UILabel>("Jackpot");
 		Harness.Get<UILabelIncrement>("Jackpot");
-		var update = new LobbyUpdateScreen { accountName = H("Account"), login = H("Login"), register = H("Register"), chip = H("Chip"),
-			trade = H("Trade"), charge = H("Charge") };
-		var level = new LobbyUpdateLevel { levelObject = H("Level"), levelText = Harness.With<UILabel>("Header/Level/Text"),
+		var update = new LobbyUpdateScreen { accountName = Header("Account"), login = Header("Login"), register = Header("Register"), chip = Header("Chip"),
+			trade = Header("Trade"), charge = Header("Charge") };
+		var level = new LobbyUpdateLevel { levelObject = Header("Level"), levelText = Harness.With<UILabel>("Header/Level/Text"),
 			levelProgress = Harness.With<UISprite>("Header/Level/Bar") };
 		Harness.Run(Harness.Obj("Header"), new FsmStateAction[] { update, level });
 		Harness.Run(Harness.Obj("Chips"), new LobbyUpdateChipsText());
 		Harness.Run(Harness.Obj("Jackpot"), new LobbyUpdateJackpotText { roomId = 0 });
 		EngineLoop.Run(60);
 		Assert.Equal("Player 1", Harness.Text("Header/Account"));
-		Assert.False(H("Trade").activeSelf);
+		Assert.False(Header("Trade").activeSelf);
 		Assert.Equal("50.000.000", Harness.Text("Header/Chip/MoneyAmount Label"));
 		Assert.Equal("50.000.000", Harness.Text("Chips"));
 		Assert.Equal("7", Harness.Text("Jackpot"));
-		Assert.True(H("Level").activeSelf);
+		Assert.True(Header("Level").activeSelf);
 		Assert.Equal("Cấp 1", Harness.Text("Header/Level/Text"));
 		Assert.Equal(61, Harness.Get<UISprite>("Header/Level/Bar").width);
 	}
 
-	static GameObject H(string name)
+	static GameObject Header(string name)
 	{
 		return Harness.Obj("Header/" + name);
 	}
@@ -60,12 +60,12 @@ public class LobbyTests
 	{
 		Harness.Get<UILabel>("Header/Account");
 		Harness.Get<UILabel>("Header/Chip/MoneyAmount Label").text = "0";
-		return new LobbyInitScreen { accountName = H("Account"), login = H("Login"), register = H("Register"), chip = H("Chip"),
-			charge = H("Charge"), loginEvent = new FsmEvent("LOGIN") };
+		return new LobbyInitScreen { accountName = Header("Account"), login = Header("Login"), register = Header("Register"), chip = Header("Chip"),
+			charge = Header("Charge"), loginEvent = new FsmEvent("LOGIN") };
 	}
 
 	static bool[] Shown()
 	{
-		return new[] { "Account", "Login", "Register", "Chip", "Charge" }.Select(n => H(n).activeSelf).ToArray();
+		return new[] { "Account", "Login", "Register", "Chip", "Charge" }.Select(n => Header(n).activeSelf).ToArray();
 	}
 }

@@ -70,8 +70,8 @@ public static class GameServer
 	{
 		["Login"] = (a, f) =>
 		{
-			F(f, "serviceId");
-			if (!accounts.TryGetValue(F(f, "accountName"), out var acc) || acc.password != F(f, "password"))
+			Field(f, "serviceId");
+			if (!accounts.TryGetValue(Field(f, "accountName"), out var acc) || acc.password != Field(f, "password"))
 			{
 				throw new Fail(-2, "Wrong account name or password");
 			}
@@ -90,14 +90,14 @@ public static class GameServer
 			return new
 			{
 				allalioResources = Url + "resources.txt",
-				startUpAds = J(new { pic = Url + "ads.png", link = "http://game.example:8998/" }),
-				lobbyEvents = J(new[] { 1, 2 }.Select(i => new { image = Url + "event" + i + ".png", web = "http://game.example:8998/", title = "Event " + i, code = "EV" + i })),
-				payTableUrl = J(tables),
+				startUpAds = Json(new { pic = Url + "ads.png", link = "http://game.example:8998/" }),
+				lobbyEvents = Json(new[] { 1, 2 }.Select(i => new { image = Url + "event" + i + ".png", web = "http://game.example:8998/", title = "Event " + i, code = "EV" + i })),
+				payTableUrl = Json(tables),
 				awardBRates = AwardB,
 				awardCRates = AwardC,
 				cardCRates = "10.000 = 10.000 Sao,20.000 = 20.000 Sao,50.000 = 50.000 Sao,100.000 = 100.000 Sao,200.000 = 200.000 Sao,500.000 = 500.000 Sao",
 				smsCRates = "40.000,20.000,12.000,8.000,6.000,4.000,2.000,800",
-				smsCSyntax = J(new { vinaphone = "GAME NAP {1} {0}", mobifone = "GAME NAP {1} {0}", viettel = "GAME NAP {1} {0}" }),
+				smsCSyntax = Json(new { vinaphone = "GAME NAP {1} {0}", mobifone = "GAME NAP {1} {0}", viettel = "GAME NAP {1} {0}" }),
 				enableIAP = true
 			};
 		},
@@ -133,22 +133,22 @@ public static class GameServer
 		["TransferStar2"] = (a, f) => Transfer(f, true, true),
 		["ChangeLoginPassword"] = (a, f) =>
 		{
-			var acc = Acc(F(f, "sessionId"));
-			F(f, "serviceId");
-			if (acc.password != F(f, "oldPassword"))
+			var acc = Acc(Field(f, "sessionId"));
+			Field(f, "serviceId");
+			if (acc.password != Field(f, "oldPassword"))
 			{
 				throw new Fail(-2, "Wrong old password");
 			}
-			acc.password = F(f, "newPassword");
+			acc.password = Field(f, "newPassword");
 			return new { };
 		},
 		["ConfirmAndRecoverPassword2"] = (a, f) =>
 		{
-			if (!accounts.TryGetValue(F(f, "accountName"), out var acc) || F(f, "otpCode") != Otp)
+			if (!accounts.TryGetValue(Field(f, "accountName"), out var acc) || Field(f, "otpCode") != Otp)
 			{
 				throw new Fail(-2, "Wrong account name or verification code");
 			}
-			acc.password = F(f, "password");
+			acc.password = Field(f, "password");
 			return new { };
 		},
 		["SpinMobileCp2"] = (a, f) => Spin(f, false),
@@ -295,9 +295,9 @@ public static class GameServer
 		c.Response.Close();
 	}
 
-	static string J(object o) => JsonSerializer.Serialize(o, options);
+	static string Json(object o) => JsonSerializer.Serialize(o, options);
 
-	static string F(Dictionary<string, string> form, string key) =>
+	static string Field(Dictionary<string, string> form, string key) =>
 		form.TryGetValue(key, out string v) && v != "" ? v : throw new Fail(-2, "Missing field " + key);
 
 	static Account Acc(string token) => tokens.TryGetValue(token, out var acc) ? acc : throw new Fail(-1, "Session expired, please log in again");
@@ -325,26 +325,26 @@ public static class GameServer
 
 	static object Transfer(Dictionary<string, string> f, bool otp, bool confirm)
 	{
-		var acc = Acc(F(f, "sessionId"));
+		var acc = Acc(Field(f, "sessionId"));
 		if (otp)
 		{
-			F(f, "serviceId");
+			Field(f, "serviceId");
 		}
-		if (!accounts.TryGetValue(F(f, "toUser"), out var to) || to == acc)
+		if (!accounts.TryGetValue(Field(f, "toUser"), out var to) || to == acc)
 		{
 			throw new Fail(-2, "Unknown receiver");
 		}
-		if (otp ? confirm && F(f, "otpCode") != Otp : F(f, "password2") != acc.password2)
+		if (otp ? confirm && Field(f, "otpCode") != Otp : Field(f, "password2") != acc.password2)
 		{
 			throw new Fail(-2, otp ? "Wrong verification code" : "Wrong transaction password");
 		}
-		long amount = long.Parse(F(f, "amount")), fee = amount / 100;
+		long amount = long.Parse(Field(f, "amount")), fee = amount / 100;
 		Take(acc, amount, confirm);
 		if (!confirm)
 		{
 			return new { amount = amount - fee, fee };
 		}
-		F(f, "note");
+		Field(f, "note");
 		to.chips += amount - fee;
 		return new { toUserId = to.id };
 	}
@@ -356,20 +356,20 @@ public static class GameServer
 
 	static object Spin(Dictionary<string, string> f, bool mj)
 	{
-		var acc = Acc(F(f, "token"));
-		int room = mj ? 11 : int.Parse(F(f, "slotsId")), bet = Bet(room), jk = mj ? 301 : room;
+		var acc = Acc(Field(f, "token"));
+		int room = mj ? 11 : int.Parse(Field(f, "slotsId")), bet = Bet(room), jk = mj ? 301 : room;
 		if (!mj && (room < 1 || room > 10))
 		{
 			throw new Fail(-2, "Unknown room");
 		}
 		if (!mj)
 		{
-			F(f, "cpId");
-			F(f, "deviceId");
-			F(f, "imei");
+			Field(f, "cpId");
+			Field(f, "deviceId");
+			Field(f, "imei");
 		}
 		string[] shapes = mj ? Lines15 : Lines20;
-		int[] lines = JsonSerializer.Deserialize<int[]>(F(f, "betLines")).Distinct().ToArray();
+		int[] lines = JsonSerializer.Deserialize<int[]>(Field(f, "betLines")).Distinct().ToArray();
 		if (lines.Length == 0 || lines.Any(l => l < 1 || l > shapes.Length))
 		{
 			throw new Fail(-2, "Bad bet lines");
